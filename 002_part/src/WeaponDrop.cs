@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class WeaponDrop : MonoBehaviour {
+
+	public GameObject weaponToDrop;
+	public PuppetScript puppetToGrab;
+	public bool isDropped;
+	/// <summary>
+	/// The pickup always goes to slot 1, with no alive or dragon check, unlike Weapon.
+	/// </summary>
+	public void OnTriggerEnter( Collider other ){
+		
+		if  ((other.transform.root.name == "Hero")||( other.transform.root.name == "Enemy")){
+			if (transform.root.name == "PuppetPieces"){
+				if (isDropped == true){		
+						Debug.Log("weapon picked up is " + gameObject.name);
+						isDropped = false;
+						Camera.main.SendMessage("PickupVFX", transform.position);
+						puppetToGrab = other.transform.root.GetComponent("PuppetScript") as PuppetScript;
+						puppetToGrab.allWeapons[1] = gameObject;
+						puppetToGrab.EquipActiveWeapon(1);
+						Destroy (this.gameObject);
+				}
+			}
+		}
+	}
+
+}
