@@ -14,7 +14,7 @@ public class PuppetStrings : UnityEngine.MonoBehaviour
 	public UnityEngine.Material lineMaterial;
 	public float lineSize;
 	
-	override public void Start()
+	public void Start()
 	{
 		var leftElbowObject = new UnityEngine.GameObject("LeftElbowStringObject");
 		var rightElbowObject = new UnityEngine.GameObject("RightElbowStringObject");
@@ -38,12 +38,12 @@ public class PuppetStrings : UnityEngine.MonoBehaviour
 		heroStringRightKnee.material = lineMaterial;
 	}
 	
-	override public void Update()
+	public void Update()
 	{
 		Strings();
 	}
 	
-	override public void Strings()
+	public void Strings()
 	{
 		heroStringLeftElbow.SetPosition(0, heroLeftElbow.position);
 		heroStringLeftElbow.SetPosition(1, new UnityEngine.Vector3(this.transform.position.x, (this.transform.position.y + 80), heroLeftElbow.transform.position.z));
@@ -55,7 +55,7 @@ public class PuppetStrings : UnityEngine.MonoBehaviour
 		heroStringRightKnee.SetPosition(1, new UnityEngine.Vector3((this.transform.position.x + 15), (this.transform.position.y + 80), heroRightKnee.transform.position.z));
 	}
 	
-	override public void Main()
+	public void Main()
 	{
 		return;
 	}

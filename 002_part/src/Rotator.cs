@@ -4,12 +4,12 @@ using System;
 public class Rotator : UnityEngine.MonoBehaviour
 {
 	
-	override public void Update()
+	public void Update()
 	{
 		this.transform.Rotate((UnityEngine.Vector3.up * (UnityEngine.Time.deltaTime * 200000)));
 	}
 	
-	override public void Main()
+	public void Main()
 	{
 		return;
 	}
