@@ -15,7 +15,7 @@ public virtual void  OnTriggerStay ( Collider other   ){
 		if(other.transform.tag == "EnemyAttack_1" || other.transform.tag == "EnemyAttack_2" || other.transform.tag == "EnemyAttack_3"){
 			if(!PuppetMaster.heroIsBlocking){
 				// Fires every physics step the overlap lasts, not once per contact.
-				puppetMaster.SendMessage("DownSwipe", SendMessageOptions.DontRequireReceiver);
+				puppetMaster.SendMessage("AttackA", "hero", SendMessageOptions.DontRequireReceiver);
 			}
 		}
 }

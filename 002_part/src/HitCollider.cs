@@ -21,6 +21,20 @@ public virtual void  Start (){
 	if(transform.root.tag == "Hero") isHero = true;
 }
 	
+public virtual void  OnCollisionEnter ( Collision other   ){
+	if(other.transform.root.tag != transform.root.tag && other.collider.transform.tag == "Weapon"){
+		weaponScript = other.transform.GetComponent("Weapon") as Weapon;
+		if(isHero && puppetMaster.enemyIsAttacking && !PuppetMaster.heroIsBlocking){
+			puppetMaster.enemyIsAttacking = false;
+			SendHit(other, transform);
+		}
+		if(!isHero && puppetMaster.heroIsAttacking && !PuppetMaster.enemyIsBlocking){
+			puppetMaster.heroIsAttacking = false;
+			SendHit(other, transform);
+		}
+	}
+}
+	
 public virtual void  SendHit ( Collision other  , Transform colliderPos){
 	
 // A velocity change of 700 against the facing direction knocks the piece back regardless of mass.

@@ -19,14 +19,14 @@ public class LightController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Fade flags are sent before speed and colours; every message needs the StoryTeller object
-	/// found in Awake.
+	/// Fade flags are sent before speed and colours; the fades are SetMaster's, the rest go to the
+	/// StoryTeller object found in Awake.
 	/// </summary>
 	public void SendLighting () {
 		if (fadeIn)
-			storyTeller.SendMessage ("FadeIn"); 
+			GameObject.Find ("SetMaster").SendMessage ("FadeIn"); 
 		if (fadeOut)
-			storyTeller.SendMessage ("FadeOut");
+			GameObject.Find ("SetMaster").SendMessage ("FadeOut");
 		storyTeller.SendMessage ("SetLightSpeed", lightSpeed); 
 		storyTeller.SendMessage ("SetStartLightColor", startColor);
 		storyTeller.SendMessage ("SetEndLightColor", endColor );

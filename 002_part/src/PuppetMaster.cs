@@ -1591,7 +1591,7 @@ public class PuppetMaster : MonoBehaviour
             {
                 heroIsBlocking = false;
                 heroIsAttacking = true;
-                heroHitLock = false;
+                heroHitLock = true;
 
                 heroScript.Attack(attackType);
                 if (heroDance == false)
@@ -1613,6 +1613,7 @@ public class PuppetMaster : MonoBehaviour
             {
                 enemyIsBlocking = false;
                 enemyIsAttacking = true;
+                enemyHitLock = true;
                 enemyTransform.transform.eulerAngles = new Vector3(enemyTransform.transform.eulerAngles.x, 0, enemyTransform.transform.eulerAngles.z);
                 enemyScript.rootBone.transform.localPosition = new Vector3(0, enemyScript.rootBone.transform.localPosition.y, 0);
                 TrackEnemyAttack();
@@ -1663,7 +1664,7 @@ public class PuppetMaster : MonoBehaviour
 
         
 
-        //how much damage is registered by animation pulses from the Anim script
+        //how much damage is registered by a hit landed during the attacker's attack
         public virtual void ReceivedHit(string receiver, float receivedDamage)
         {
 
@@ -2544,6 +2545,10 @@ public class PuppetMaster : MonoBehaviour
 
         public virtual void AddHealth(int howMuch)
         {
+            heroHitpoints += howMuch;
+            heroHitFloat = heroHitpoints / heroMaxHitpoints;
+            guiController.SendMessage("SetHeroHealth", heroHitFloat);
+            if (heroHitFloat > .3f) guiController.SendMessage("StopPulseHeroHealth");
         }
 
         public virtual void HealthDrop()

@@ -161,6 +161,10 @@ public class SetMaster : MonoBehaviour{
 				mainLight.intensity = 0;
 	}//end of FadeOut
 	
+	public	virtual void StopMovement (){	//the set stops scrolling when a destination is reached
+			moveSpeed = 0;
+	}//end of StopMovement
+
 	public	virtual void DropBackdrop (){	//animation of back plane going away to disguise change of backdrop
 			backdropRenderer.gameObject.animation.Play("backdrop_down");	//should be named "backdrop_down" regardless of level
 	}//end of DropBackdrop
