@@ -51,7 +51,7 @@ namespace Play
         }
 
         static readonly string Help = "commands: frames N | wait SECONDS | press KEY | hold KEY | release KEY | mouse X Y [FRAMES] | " +
-            "touch FINGER PHASE X Y [TAPS] | click LABEL | type FIELD TEXT | slide LABEL VALUE | contact A B [enter|stay|exit] | " +
+            "touch FINGER PHASE X Y [TAPS] | click LABEL [#N] | type FIELD TEXT | slide LABEL VALUE | contact A B [enter|stay|exit] | " +
             "show | objects | prefs | quit";
 
         /// <summary>Runs one typed command.</summary>
@@ -130,8 +130,10 @@ namespace Play
         {
             var button = SceneButtons.FirstOrDefault(b => b.label == label && !b.slider);
             if (button != null) { button.Press(0); Frames(1); return; }
-            if (!GUI.Drawn.Contains(("button", label))) { output.WriteLine("no button " + label); return; }
-            GUI.Click(label);
+            int hash = label.LastIndexOf(" #"), nth = 1;
+            if (hash > 0 && int.TryParse(label.Substring(hash + 2), out nth)) label = label.Substring(0, hash); else nth = 1;
+            if (GUI.Drawn.Count(d => d == ("button", label)) < nth) { output.WriteLine("no button " + label); return; }
+            GUI.Click(label, nth);
             Frames(1);
         }
 

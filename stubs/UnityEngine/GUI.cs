@@ -14,20 +14,21 @@ namespace UnityEngine
         /// <summary>What OnGUI drew last frame: ("label"|"button"|"field", text).</summary>
         public static List<(string kind, string text)> Drawn { get; private set; } = new List<(string, string)>();
         static List<(string, string)> drawing = new List<(string, string)>();
-        static readonly Queue<string> clicks = new Queue<string>();
+        static readonly Queue<(string, int)> clicks = new Queue<(string, int)>();
         static string click;
+        static int clickNth;
         static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
         static int fieldIndex;
 
-        /// <summary>Clicks the button with that label in the next frame.</summary>
-        public static void Click(string label) => clicks.Enqueue(label);
+        /// <summary>Clicks the nth button (1 is the first drawn) with that label in the next frame.</summary>
+        public static void Click(string label, int nth = 1) => clicks.Enqueue((label, nth));
         /// <summary>Types text into the text field at that place (0 is the first drawn) in the next frame.</summary>
         public static void Type(int field, string text) => typed[field] = text;
 
         internal static void BeginFrame()
         {
             drawing = new List<(string, string)>();
-            click = clicks.Count > 0 ? clicks.Dequeue() : null;
+            (click, clickNth) = clicks.Count > 0 ? clicks.Dequeue() : (null, 0);
             fieldIndex = 0;
         }
         internal static void EndFrame() { Drawn = drawing; typed.Clear(); }
@@ -37,7 +38,7 @@ namespace UnityEngine
         internal static bool Pressed(string text)
         {
             Record("button", text);
-            if (click != text) return false;
+            if (click != text || --clickNth > 0) return false;
             click = null;
             return true;
         }

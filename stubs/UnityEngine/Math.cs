@@ -175,7 +175,8 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
+        /// <summary>As the engine defines it, 57.29578: straight up, right and down angles come out as whole 0, 90 and 180 degrees.</summary>
+        public const float Rad2Deg = 1f / Deg2Rad;
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int i) => Math.Abs(i);
