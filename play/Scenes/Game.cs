@@ -177,8 +177,15 @@ namespace Play
                 ("Next Match", "NextMatch"), ("Store", "OpenStore"), ("Close Store", "CloseStore"), ("Close Unlock", "CloseUnlockedPanel"), ("Close Enemy Unlock", "CloseUnlockedEnemyPanel") })
                 Btn(label, method);
 
-            c.heroLockGraphic = Obj("HeroLock", ui);
-            c.enemyLockGraphic = Obj("EnemyLock", ui);
+            GameObject Lock(string name, GameObject parent)
+            {
+                var go = Obj(name, parent);
+                go.Add<UISprite>(s => s.spriteName = "lock");
+                go.Add<UILabel>(l => l.text = "locked");
+                return go;
+            }
+            c.heroLockGraphic = Lock("HeroLock", ui);
+            c.enemyLockGraphic = Lock("EnemyLock", ui);
             c.heroLockGraphic.SetActive(false);
             c.enemyLockGraphic.SetActive(false);
 
@@ -191,12 +198,12 @@ namespace Play
                 var box = go.Add<UICheckbox>();
                 go.Add<SceneCheckbox>(s => { s.checkbox = box; s.target = guiGo; s.method = kind + n + "Selected"; });
                 go.Add<SceneButton>(b => { b.label = kind + " " + n; b.target = go; b.method = "Toggle"; });
-                Obj("locked", go).Add<UISprite>(s => s.spriteName = "lock");
+                Lock(kind + " " + n + " lock", go);
                 typeof(GUIController).GetField(kind.ToLower() + n + "Button").SetValue(c, go);
                 typeof(GUIController).GetField(kind.ToLower() + n + "Checkbox").SetValue(c, box);
                 boxes[i] = go;
             }
-            c.iconLockedSprite = boxes.Select(b => b.transform.Find("locked").gameObject).ToArray();
+            c.iconLockedSprite = boxes.Select(b => b.transform.GetChild(0).gameObject).ToArray();
 
             c.hudTextPrefab = Prefab(Obj("HUDText"));
             c.hudTextPrefab.Add<HUDText>();

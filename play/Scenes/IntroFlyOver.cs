@@ -11,6 +11,7 @@ namespace Play
             Camera(0, 28, -140);
             var dragon = Puppets.Puppet(Puppets.Count - 1, false);
             dragon.transform.position = new Vector3(-60, 69, 14);
+            dragon.GetComponent<PuppetScript>().projectileIndex = 1;
             var intro = Obj("IntroFlyOver");
             intro.Add<IntroFlyOver>(i =>
             {
