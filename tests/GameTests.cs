@@ -46,6 +46,7 @@ namespace Tests
             player.Command("show");
             Assert.Equal("Karate Knight", Master.heroScript.puppetName);
             Assert.Equal("Damsel", Master.enemyScript.puppetName);
+            Assert.True(Master.heroMaxHitpoints > 0 && Master.enemyMaxHitpoints > 0);
             Assert.Contains("text alertLabel: Round 1", output.ToString());
             Assert.Contains("panel tutorialMovePanel: Panel In", output.ToString());
             Assert.DoesNotContain("Exception", output.ToString());
