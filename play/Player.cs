@@ -169,6 +169,8 @@ namespace Play
                 output.WriteLine("  value " + s.name + ": " + F(s.sliderValue));
             foreach (var p in live.Where(g => g.GetComponent<UIPanel>() != null && g.GetComponent<Animation>() is Animation a && a.played.Count > 0))
                 output.WriteLine("  panel " + p.name + ": " + string.Join(", ", p.GetComponent<Animation>().played));
+            foreach (var a in live.Where(g => g.GetComponent<UIPanel>() == null).Select(g => g.GetComponent<Animation>()).Where(a => a != null && a.isPlaying))
+                output.WriteLine("  animation " + a.name + ": " + a.played[^1]);
             foreach (var h in live.SelectMany(g => g.GetComponents<HUDText>()).Where(h => h.texts.Count > 0))
                 output.WriteLine("  hud " + h.transform.root.name + ": " + string.Join(", ", h.texts));
             foreach (var s in Audio.Playing)

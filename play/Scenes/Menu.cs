@@ -9,6 +9,7 @@ namespace Play
         static void Setup()
         {
             Camera();
+            Obj("DevicePrefs").Add<SetDevicePrefs>(d => d.deviceModel = "iPhone5,1");
             var setup = Obj("Setup");
             GameObject Panel(string name)
             {
