@@ -143,7 +143,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheJourneyReachesItsDestinationOnceWhichAddsTheEnemyAndPlotThenTheNextJourney()
+        public void TheJourneyScrollsToItsDestinationOnceWhichAddsTheEnemyAndPlotThenTheNextJourney()
         {
             var player = Game(out var output);
             Story.SendMessage("BeginJourney");
@@ -154,6 +154,9 @@ namespace Tests
                 player.Command("wait 1.1");
                 Assert.True(Story.destination[0].activeSelf);
                 Assert.Equal(0, SetMaster.moveSpeed);
+                var scrolled = Story.stageBackdrop.material.mainTextureOffset.x;
+                Assert.True(scrolled > 0);
+                Assert.Equal(scrolled * 5 / 3, Story.stageSkirt.material.mainTextureOffset.x, 4);
                 Assert.False(PuppetMaster.isJourneyOn);
                 Assert.Equal("Bandit", Named("Enemy").Single(g => g.transform.position == new Vector3(50, 70, 14)).GetComponent<PuppetScript>().puppetName);
                 player.Command("wait 1");
@@ -169,9 +172,11 @@ namespace Tests
         }
 
         [Fact]
-        public void TheLightFadesToTheEndColourAndADestinationsLightingRestartsItAndFadesIn()
+        public void TheBattleStageLightFadesToTheEndColourAndADestinationsLightingRestartsItAndFadesIn()
         {
             var player = Game(out _);
+            Assert.Equal("battleBackdropMaterial", Story.stageBackdrop.material.name);
+            Assert.Equal("battlefloorskirtMaterial", Story.stageSkirt.material.name);
             player.Command("wait 2");
             Assert.Equal(new Color(1, .8f, .6f), Story.spotLight.color);
             Story.destination[0].SetActive(true);
