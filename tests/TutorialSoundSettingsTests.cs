@@ -272,6 +272,16 @@ namespace Tests
         }
 
         [Theory]
+        [InlineData("Two Players", false)]
+        [InlineData("One Player", true)]
+        public void OnlyWithTwoPlayersTheEnemyTakesTheLoot(string button, bool stays)
+        {
+            Fight(false);
+            var text = Do("click " + button + "\ncontact Enemy/skeleton/head_bone PuppetPieces/PowerUpPotion(Clone)\nobjects");
+            Assert.Equal(stays, text.Contains("PowerUpPotion(Clone)"));
+        }
+
+        [Theory]
         [InlineData(true)]
         [InlineData(false)]
         public void HudTextsGoUnderTheHudRootWhenShown(bool shown)
