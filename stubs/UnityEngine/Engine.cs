@@ -151,6 +151,9 @@ namespace UnityEngine
                     foreach (var b in t.gameObject.components.OfType<MonoBehaviour>().ToList()) Wake(b);
         }
 
+        /// <summary>An object went inactive: the coroutines of its scripts end.</summary>
+        internal static void Deactivated() => coroutines.RemoveAll(c => !c.owner || !c.owner.gameObject.activeInHierarchy);
+
         internal static object Call(MonoBehaviour b, MethodInfo m, object value)
         {
             try

@@ -67,12 +67,12 @@ namespace UnityEngine
         {
             if (activeSelfState == value) return;
             activeSelfState = value;
-            if (value) Engine.Activated(this);
+            if (value) Engine.Activated(this); else Engine.Deactivated();
         }
         public void SetActiveRecursively(bool state)
         {
             foreach (var t in transform.SelfAndDescendants()) t.gameObject.activeSelfState = state;
-            if (state) Engine.Activated(this);
+            if (state) Engine.Activated(this); else Engine.Deactivated();
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
