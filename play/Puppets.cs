@@ -109,7 +109,7 @@ namespace Play
             if (projectile)
             {
                 if (breath) go.Add<ParticleSystem>();
-                go.Add<ProjectileScript>(x => { x.noString = breath; x.isDragonBreath = breath; x.projectileSpeed = breath ? 0 : 75; x.lineSize = .3f; });
+                go.Add<ProjectileScript>(x => { x.noString = breath; x.isDragonBreath = breath; x.lineSize = .3f; });
             }
             return Prefab(go, true);
         }
