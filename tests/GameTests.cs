@@ -9,7 +9,7 @@ namespace Tests
     public class GameTests
     {
         /// <summary>Starts the scene on the prefs that Setup's New Easy writes, changed by the pairs given (int, float or string).</summary>
-        static Player Start(string scene, out StringWriter output, params object[] prefs)
+        internal static Player Start(string scene, out StringWriter output, params object[] prefs)
         {
             output = new StringWriter();
             var player = new Player(output, Run.NewDataFolder(), 1);
@@ -36,7 +36,7 @@ namespace Tests
             return output.ToString();
         }
 
-        static PuppetMaster Master => GameObject.Find("PuppetMaster").GetComponent<PuppetMaster>();
+        internal static PuppetMaster Master => GameObject.Find("PuppetMaster").GetComponent<PuppetMaster>();
 
         [Fact]
         public void ANewGameStartsTheTutorialFightOfTheKnightAgainstTheDamsel()
