@@ -36,7 +36,7 @@ namespace Tests
             return output.ToString();
         }
 
-        static PuppetMaster Master => GameObject.Find("PuppetMaster").GetComponent<PuppetMaster>();
+        internal static PuppetMaster Master => GameObject.Find("PuppetMaster").GetComponent<PuppetMaster>();
 
         [Fact]
         public void ANewGameStartsTheTutorialFightOfTheKnightAgainstTheDamsel()
