@@ -24,8 +24,7 @@ namespace Play
                 loot.GetComponent<LootScript>().lootFX = sparkle;
             s.lootGoldChest.GetComponent<LootScript>().debrisFX = s.lootProjectile.GetComponent<LootScript>().debrisFX = burst;
 
-            // Nothing in the fight calls these two drops: the stage's buttons do.
-            Button("Drop Projectile", s.gameObject, "ProjectileDrop", 1);
+            // Nothing in the fight calls the speed drop: the stage's button does (the projectile drop's is on tutorial panel 5).
             Button("Drop Speed Potion", s.gameObject, "SpeedDrop");
             Obj("KillingFloor", g.stage, 0, 10).Add<BoxCollider>(c => c.size = new Vector3(400, 10, 100));
 
