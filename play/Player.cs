@@ -167,6 +167,8 @@ namespace Play
                 output.WriteLine("  text " + l.name + ": " + l.text.Replace("\n", " / "));
             foreach (var s in live.SelectMany(g => g.GetComponents<UISlider>()))
                 output.WriteLine("  value " + s.name + ": " + F(s.sliderValue));
+            foreach (var g in live.SelectMany(g => g.GetComponents<UISprite>()).Where(s => s.spriteName != null && s.transform.parent).GroupBy(s => s.transform.parent.name + ": " + s.spriteName))
+                output.WriteLine("  sprites " + g.Key + " x" + g.Count());
             foreach (var p in live.Where(g => g.GetComponent<UIPanel>() != null && g.GetComponent<Animation>() is Animation a && a.played.Count > 0))
                 output.WriteLine("  panel " + p.name + ": " + string.Join(", ", p.GetComponent<Animation>().played));
             foreach (var h in live.SelectMany(g => g.GetComponents<HUDText>()).Where(h => h.texts.Count > 0))

@@ -1724,10 +1724,10 @@ public class PuppetMaster : MonoBehaviour
                 if (tutorialCounter == 3 && lastAttackString == "Up") guiController.SendMessage("TutorialAttack4");
                 if (tutorialCounter == 2 && lastAttackString == "Down") guiController.SendMessage("TutorialAttack3");
                 if (tutorialCounter == 1 && lastAttackString == "Forward") guiController.SendMessage("TutorialAttack2");
-                enemyHitFloat = enemyHitpoints / enemyMaxHitpoints;
 
                 totalPoints+=(damageAmount*10);
                 enemyHitpoints -= damageAmount;
+                enemyHitFloat = enemyHitpoints / enemyMaxHitpoints;
                 guiController.SendMessage("SetEnemyHealth", enemyHitFloat);
 
                 if(enemyHitFloat <= 1) Camera.main.SendMessage("musicPositionLow");

@@ -27,7 +27,9 @@ public class UISprite : UIWidget
 
 public class UISlider : MonoBehaviour
 {
-    public float sliderValue = 1;
+    float value = 1;
+    /// <summary>The value, clamped to 0-1 as NGUI's slider does.</summary>
+    public float sliderValue { get => value; set => this.value = Mathf.Clamp01(value); }
 }
 
 public class UICheckbox : MonoBehaviour
