@@ -237,26 +237,26 @@ namespace Tests
         }
 
         [Theory]
-        [InlineData("press right", "Forward")]
-        [InlineData("press down", "Down")]
-        [InlineData("press up", "Up")]
-        [InlineData("press left", "Back")]
-        [InlineData("press space", "Block")]
-        [InlineData("touch 1 began 800 300\ntouch 1 moved 900 300", "Forward")]
-        [InlineData("touch 1 began 800 300\ntouch 1 moved 800 400", "Up")]
-        [InlineData("touch 1 began 800 300\ntouch 1 moved 800 200", "Down")]
-        [InlineData("touch 1 began 800 300\ntouch 1 moved 700 300", "Back")]
-        [InlineData("touch 1 began 800 300 2", "Block")]
-        [InlineData("touch 1 began 800 300\ntouch 1 moved 810 310", null)]
-        [InlineData("touch 1 began 100 300\ntouch 1 moved 300 300", null)]
-        public void TheHeroAttacksAndBlocksByArrowsSpaceSwipesOnTheRightAndDoubleTap(string commands, string attack)
+        [InlineData("press right", "Forward", true)]
+        [InlineData("press down", "Down", false)]
+        [InlineData("press up", "Up", false)]
+        [InlineData("press left", "Back", false)]
+        [InlineData("press space", "Block", false)]
+        [InlineData("touch 1 began 800 300\ntouch 1 moved 900 300", "Forward", false)]
+        [InlineData("touch 1 began 800 300\ntouch 1 moved 800 400", "Up", false)]
+        [InlineData("touch 1 began 800 300\ntouch 1 moved 800 200", "Down", false)]
+        [InlineData("touch 1 began 800 300\ntouch 1 moved 700 300", "Back", false)]
+        [InlineData("touch 1 began 800 300 2", "Block", false)]
+        [InlineData("touch 1 began 800 300\ntouch 1 moved 810 310", null, false)]
+        [InlineData("touch 1 began 100 300\ntouch 1 moved 300 300", null, true)]
+        public void TheHeroAttacksAndBlocksByArrowsSpaceSwipesOnTheRightAndDoubleTap(string commands, string attack, bool movesRight)
         {
             var player = Fight(out _);
             float x = Master.heroTransform.transform.position.x;
             foreach (var line in commands.Split('\n')) player.Command(line);
             Assert.Equal(attack, Master.lastAttackString);
             Assert.Equal(attack == "Block", PuppetMaster.heroIsBlocking);
-            if (commands.Contains("100 300")) Assert.True(Master.heroTransform.transform.position.x > x);
+            Assert.Equal(movesRight, Master.heroTransform.transform.position.x > x);
         }
 
         [Fact]
