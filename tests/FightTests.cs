@@ -76,7 +76,7 @@ namespace Tests
             int total = Master.totalPoints, counted = int.Parse(Gui.tallyLabel.text);
             Assert.InRange(counted, 1, total - 1);
             player.Command("wait 3");
-            Assert.Equal((total + Master.gold).ToString(), Gui.tallyMatchLabel.text);
+            Assert.Equal((total + Master.gold + Master.bitsPieces).ToString(), Gui.tallyMatchLabel.text);
             player.Command("click End Tally");
             player.Command("wait 0.5");
             player.Command("show");

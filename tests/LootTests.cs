@@ -209,7 +209,7 @@ namespace Tests
             player.Command("wait 1.1");
             Hero.isAlive = alive;
             Hero.isDragon = dragon;
-            player.Command("contact PuppetPieces/" + name + HeroHead);
+            player.Command("contact PuppetPieces/" + name + " Hero/AutoAttack");
             Assert.Equal(taken, Find("PuppetPieces/" + name) == null);
             Assert.Equal(taken, Hero.activeWeapon && Hero.activeWeapon.name == name);
             if (!taken) return;

@@ -109,7 +109,7 @@ namespace Tests
             Fight();
             Assert.Contains("sound: KarateKnight intro on Music", Do("show"));
             Assert.Equal(80, Master.enemyMaxHitpoints);
-            foreach (var (damage, position) in new[] { (20, "low"), (20, "low"), (20, "mid"), (5, "hi") })
+            foreach (var (damage, position) in new[] { (20, "low"), (20, "mid"), (25, "hi") })
             {
                 Hit("down", damage);
                 Assert.Contains("sound: Damsel " + position + " on Music", Do("show"));

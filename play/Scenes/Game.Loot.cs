@@ -26,7 +26,7 @@ namespace Play
 
             // Nothing in the fight calls the speed drop: the stage's button does (the projectile drop's is on tutorial panel 5).
             Button("Drop Speed Potion", s.gameObject, "SpeedDrop");
-            Obj("KillingFloor", g.stage, 0, 10).Add<BoxCollider>(c => c.size = new Vector3(400, 10, 100));
+            Obj("KillingFloor", g.stage, 0, 10).Add<BoxCollider>(c => { c.isTrigger = true; c.size = new Vector3(400, 10, 100); });
 
             var sticky = Prefab(Obj("ElectricSticky"));
             sticky.Add<StickyDamage>(d => { d.damage = 5; d.isElectric = true; });
