@@ -106,6 +106,7 @@ namespace Play
                 x.SFXSword = !projectile; x.isProjectile = projectile;
                 x.attackAudioClipIndex = 1; x.blockAudioClipIndex = 2; x.impactAudioClipIndex = 3;
             });
+            if (!projectile) go.Add<WeaponDrop>(d => d.weaponToDrop = go);
             if (projectile)
             {
                 if (breath) go.Add<ParticleSystem>();
