@@ -59,7 +59,7 @@ namespace Tests
         [InlineData("NEWMATCH", "panel chooseHeroPanel: Panel In")]
         [InlineData("UNLOCKPUPPET", "text unlockLabelInfo: A knight of fists and feet")]
         [InlineData("UNLOCKASSET", "text puppetUnlockLabel: Sword")]
-        [InlineData("UNLOCKENEMY", "panel chooseEnemyPanel: Panel In")]
+        [InlineData("UNLOCKENEMY", "panel unlockedEnemyPanel: Panel In")]
         [InlineData("SHOWSTORE", "panel storePanel: Panel In")]
         public void TheGameStateOpensItsPanel(string state, string shown)
         {

@@ -181,6 +181,7 @@ public class GUIController : MonoBehaviour
 			if(PlayerPrefs.GetString("GAMESTATE") == "UNLOCKENEMY")
 			{
 				ChooseEnemyPanel();
+				ChooseUnlockEnemyPanel(puppetMaster.puppets[puppetMaster.enemyIndex].GetComponent<PuppetScript>().puppetInfo);
 			}
 			
 			if(PlayerPrefs.GetString("GAMESTATE") == "SHOWSTORE")
