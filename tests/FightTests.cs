@@ -21,16 +21,7 @@ namespace Tests
         /// <summary>A new easy game's prefs, changed by the pairs given; the knight chooses the bandit and the fight is on.</summary>
         static Player Fight(out StringWriter output, params object[] prefs)
         {
-            output = new StringWriter();
-            var player = new Player(output, Run.NewDataFolder(), 1);
-            object[] all = { "HEROLEVEL_KarateKnight", 1, "HERO_KarateKnightENEMYLEVEL_Bandit", 1, "EnemyIndex", 2, "DeviceAspect", "4:3",
-                "GAMESTATE", "CHOOSEHERO", "DIFFICULTY", "easy", "MASTERLEVEL", 1f };
-            all = all.Concat(prefs).ToArray();
-            for (int i = 0; i < all.Length; i += 2)
-                if (all[i + 1] is int n) PlayerPrefs.SetInt((string)all[i], n);
-                else if (all[i + 1] is float f) PlayerPrefs.SetFloat((string)all[i], f);
-                else PlayerPrefs.SetString((string)all[i], (string)all[i + 1]);
-            Assert.True(player.Start("Game"), output.ToString());
+            var player = GameTests.Start("Game", out output, new object[] { "GAMESTATE", "CHOOSEHERO" }.Concat(prefs).ToArray());
             foreach (var line in new[] { "wait 0.5", "click Choose Enemy", "click Start Fight", "wait 3.5" }) player.Command(line);
             return player;
         }

@@ -14,18 +14,8 @@ namespace Tests
         /// <summary>Starts the tutorial fight (GameTraining on New Easy's prefs), or the fight of the knight against the bandit, run to the battle.</summary>
         void Fight(bool tutorial = true, params object[] prefs)
         {
-            player = new Player(output = new StringWriter(), Run.NewDataFolder(), 1);
-            PlayerPrefs.SetString("GAMESTATE", tutorial ? "NEWGAME" : "CHOOSEHERO");
-            PlayerPrefs.SetString("DIFFICULTY", "easy");
-            PlayerPrefs.SetString("DeviceAspect", "4:3");
-            PlayerPrefs.SetFloat("MASTERLEVEL", 1);
-            PlayerPrefs.SetInt("HEROLEVEL_KarateKnight", 1);
-            PlayerPrefs.SetInt("HERO_KarateKnightENEMYLEVEL_Bandit", 1);
-            PlayerPrefs.SetFloat("MusicVolume", .4f);
-            PlayerPrefs.SetFloat("SFXVolume", .6f);
-            PlayerPrefs.SetFloat("SensitivitySlider", .5f);
-            for (int i = 0; i < prefs.Length; i += 2) PlayerPrefs.SetFloat((string)prefs[i], (float)prefs[i + 1]);
-            Assert.True(player.Start(tutorial ? "GameTraining" : "Game"), output.ToString());
+            player = GameTests.Start(tutorial ? "GameTraining" : "Game", out output, new object[] { "GAMESTATE", tutorial ? "NEWGAME" : "CHOOSEHERO",
+                "MusicVolume", .4f, "SFXVolume", .6f, "SensitivitySlider", .5f }.Concat(prefs).ToArray());
             Do(tutorial ? "wait 3.5" : "wait 0.5\nclick Choose Enemy\nclick Start Fight\nwait 3.5");
         }
 
