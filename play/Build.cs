@@ -40,16 +40,16 @@ namespace Play
             return Obj("Main Camera", null, x, y, z, "MainCamera").Add<Camera>();
         }
 
-        /// <summary>A scene button with its label, sending method (with an argument, when given) to target.</summary>
-        public static SceneButton Button(string label, GameObject target, string method, object argument = null)
+        /// <summary>A scene button with its label, sending method (with an argument, when given) to target; under a panel when one is given.</summary>
+        public static SceneButton Button(string label, GameObject target, string method, object argument = null, GameObject parent = null)
         {
-            return Obj("Button " + label).Add<SceneButton>(b => { b.label = label; b.target = target; b.method = method; b.argument = argument; });
+            return Obj("Button " + label, parent).Add<SceneButton>(b => { b.label = label; b.target = target; b.method = method; b.argument = argument; });
         }
 
         /// <summary>A scene slider: sets the slider's value, then sends method with it to target.</summary>
-        public static SceneButton Slider(string label, UISlider slider, GameObject target, string method)
+        public static SceneButton Slider(string label, UISlider slider, GameObject target, string method, GameObject parent = null)
         {
-            var b = Button(label, target, method);
+            var b = Button(label, target, method, parent: parent);
             b.slider = slider;
             return b;
         }

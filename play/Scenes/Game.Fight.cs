@@ -19,8 +19,7 @@ namespace Play
                     weapon.GetComponent<Collider>().isTrigger = false;
                 }
             }
-            var endTally = Button("End Tally", g.puppetMaster.gameObject, "EndTally");
-            endTally.transform.SetParent(g.gui.tallyPanel.transform, false);
+            Button("End Tally", g.puppetMaster.gameObject, "EndTally", parent: g.gui.tallyPanel.gameObject);
         }
     }
 }

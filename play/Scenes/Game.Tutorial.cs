@@ -12,12 +12,12 @@ namespace Play
             GameObject gui = g.gui.gameObject, pm = g.puppetMaster.gameObject;
             void Buttons(GameObject panel, GameObject target, params (string label, string method)[] list)
             {
-                foreach (var (label, method) in list) Button(label, target, method).transform.SetParent(panel.transform, false);
+                foreach (var (label, method) in list) Button(label, target, method, parent: panel);
             }
 
             Buttons(g.gui.tutorialMovePanel.gameObject, gui, ("Try Attacks", "TutorialAttack1"));
             // At step 5 SetMaster drops the projectile cupboard untimed, for the hero to pick up and throw at step 6.
-            Button("Drop Projectile", g.setMaster.gameObject, "ProjectileDrop", 1).transform.SetParent(g.gui.tutorialAttackPanel5.transform, false);
+            Button("Drop Projectile", g.setMaster.gameObject, "ProjectileDrop", 1, g.gui.tutorialAttackPanel5.gameObject);
             g.gui.skipTutorialButtonLabel.text = "Skip";
             Buttons(g.gui.skipTutorialButtonLabel.gameObject, gui, ("Skip Tutorial", "SkipTutorial"));
             Buttons(g.gui.pauseButton.gameObject, gui, ("Pause", "PauseGame"));
@@ -30,7 +30,7 @@ namespace Play
                 ("One Player", "Set1Player"), ("Two Players", "Set2Player"), ("Track Hero", "TrackHero"));
             foreach (var (label, slider, method) in new[] { ("Music Volume", g.gui.musicSlider, "OnMusicSliderChange"),
                 ("Effects Volume", g.gui.sfxSlider, "OnSFXSliderChange"), ("Sensitivity", g.gui.sensitivitySlider, "OnSensitivitySliderChange") })
-                Slider(label, slider, gui, method).transform.SetParent(panel.transform, false);
+                Slider(label, slider, gui, method, panel);
 
             // The pick-up effect, made when a weapon is picked up, plays library clip 4 on a free channel.
             g.cameraController.pickupVFX.Add<AudioMover>(a => a.audioClipLibraryIndex = 4);

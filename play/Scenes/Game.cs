@@ -161,8 +161,7 @@ namespace Play
             var guiGo = c.gameObject;
             GameObject Btn(string label, string method, bool pulse = false)
             {
-                var b = Button(label, guiGo, method).gameObject;
-                b.transform.SetParent(ui.transform, false);
+                var b = Button(label, guiGo, method, parent: ui).gameObject;
                 b.Add<UIButton>();
                 if (pulse) b.Add<ButtonPulse>();
                 return b;

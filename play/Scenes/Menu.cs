@@ -18,20 +18,15 @@ namespace Play
                 panel.Add<Animation>(a => a.clip = Clip("Panel_Down"));
                 return panel;
             }
-            GameObject On(GameObject panel, SceneButton button)
-            {
-                button.transform.SetParent(panel.transform, false);
-                return button.gameObject;
-            }
             ButtonPulse Difficulty(GameObject panel, string label, string method) =>
-                On(panel, Button(label, setup, method)).Add<ButtonPulse>(p => p.enabled = false);
+                Button(label, setup, method, parent: panel).gameObject.Add<ButtonPulse>(p => p.enabled = false);
 
             GameObject newPanel = Panel("NewGamePanel"), startPanel = Panel("StartPanel");
             var loader = Obj("Resume", startPanel).Add<LoadLevelOnClick>(l => l.levelName = "Game").gameObject;
-            On(startPanel, Button("Resume", loader, "OnClick"));
-            On(startPanel, Button("Training", setup, "GameTraining"));
-            On(startPanel, Button("Swipe", setup, "ChangeControlSwipe"));
-            On(startPanel, Button("Button", setup, "ChangeControlButton"));
+            Button("Resume", loader, "OnClick", parent: startPanel);
+            Button("Training", setup, "GameTraining", parent: startPanel);
+            Button("Swipe", setup, "ChangeControlSwipe", parent: startPanel);
+            Button("Button", setup, "ChangeControlButton", parent: startPanel);
             setup.Add<Setup>(s =>
             {
                 s.newPanel = newPanel;
