@@ -165,6 +165,8 @@ namespace Play
                 output.WriteLine("  " + (b.slider ? "slider: " + b.label + " = " + F(b.slider.sliderValue) : "button: " + b.label));
             foreach (var l in live.SelectMany(g => g.GetComponents<UILabel>()).Where(l => l.enabled && !string.IsNullOrEmpty(l.text)))
                 output.WriteLine("  text " + l.name + ": " + l.text.Replace("\n", " / "));
+            foreach (var t in live.SelectMany(g => g.GetComponents<GUIText>()).Where(t => t.enabled && !string.IsNullOrEmpty(t.text)))
+                output.WriteLine("  guitext " + t.name + ": " + t.text.Replace("\n", " / "));
             foreach (var s in live.SelectMany(g => g.GetComponents<UISlider>()))
                 output.WriteLine("  value " + s.name + ": " + F(s.sliderValue));
             foreach (var g in live.SelectMany(g => g.GetComponents<UISprite>()).Where(s => s.spriteName != null && s.transform.parent).GroupBy(s => s.transform.parent.name + ": " + s.spriteName))

@@ -82,6 +82,7 @@ namespace Play
                 if (dragon)
                 {
                     s.dragonJaw = jaw.transform;
+                    s.projectileCount = 4;
                     s.dragonBreathAnim = jaw.Add<Animation>(a => a.clip = Clip("breath", .5f));
                 }
             });

@@ -137,6 +137,23 @@ namespace Tests
             Assert.Equal(bar, (who == "Hero" ? Gui.heroHealthBar : Gui.enemyHealthBar).sliderValue, 3);
             Assert.Equal(music, Gui.cameraController.musicLibrary_position);
             Assert.Equal(pulse, (who == "Hero" ? Gui.heroHealthHeart : Gui.enemyHealthHeart).transform.localScale.x >= 62);
+            Assert.Equal((who == "Hero" ? "" : "+") + damage, GameObject.Find("UI Root/HUDRoot/HUDText(Clone)").GetComponent<HUDText>().texts.Single());
+        }
+
+        [Fact]
+        public void ALandedHitMarksWhereItLandedAndShowsItsHudText()
+        {
+            var player = Fight(out var output);
+            player.Command("press right");
+            var at = GameObject.Find(EnemyHead).transform.position;
+            player.Command("contact " + Fist + " " + EnemyHead);
+            Assert.Equal(at, Master.lastEnemyDamagePoint);
+            Master.enemyIsAttacking = Master.enemyHitLock = true;
+            at = GameObject.Find("Hero/skeleton/head_bone").transform.position;
+            player.Command("contact " + PathOf(Master.enemyScript.activeWeapon.transform) + " Hero/skeleton/head_bone");
+            Assert.Equal(at, Master.lastHeroDamagePoint);
+            player.Command("show");
+            Assert.Equal(2, output.ToString().Split("\n").Count(l => l.StartsWith("  hud UI Root: ")));
         }
 
         [Fact]
@@ -250,10 +267,12 @@ namespace Tests
             Assert.Equal(movesRight, Master.heroTransform.transform.position.x > x);
         }
 
-        [Fact]
-        public void TheEnemyMovesAttacksBlocksAndThrows()
+        [Theory]
+        [InlineData("Bandit", 2)]
+        [InlineData("Dragon", 8)]
+        public void TheEnemyMovesAttacksBlocksAndThrows(string enemy, int index)
         {
-            var player = Fight(out _);
+            var player = Fight(out _, "EnemyIndex", index, "HERO_KarateKnightENEMYLEVEL_" + enemy, 1);
             var m = Master;
             var start = m.enemyTransform.transform.position;
             bool attacked = false, blocked = false, thrown = false;

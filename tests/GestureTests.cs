@@ -157,11 +157,13 @@ namespace Tests
         }
 
         [Fact]
-        public void DeleteGestureRemovesEverySampleOfTheNameAndSaves()
+        public void DeleteGestureRemovesEverySampleOfTheNameSavesAndLeavesNoRecognisedGesture()
         {
             var gs = WithFile("A 02\nB 46\nA 24\n");
+            Assert.Equal("B", Match(gs, "46"));
             gs.DeleteGesture("A");
             Assert.Equal("B", Names(gs));
+            Assert.Equal("none", gs.GetLastRecognicedGesture());
             Assert.Equal("B 46\n", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Gestures.txt")));
         }
     }

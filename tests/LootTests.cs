@@ -76,13 +76,12 @@ namespace Tests
         public void OnlyOneTrackedDropIsOnTheStageAtATime()
         {
             var player = Fight(out _);
-            player.Command("click Drop Speed Potion");
-            player.Command("click Drop Projectile");
+            Set.ProjectileDrop(1);
             Set.HealthUpDrop();
             Assert.Equal(new[] { "PowerUpPotion(Clone)" }, Loot);
             player.Command("wait 6");
-            player.Command("click Drop Speed Potion");
-            Assert.Equal(new[] { "SpeedPotion(Clone)" }, Loot);
+            Set.HealthUpDrop();
+            Assert.Equal(new[] { "HealthPotion(Clone)" }, Loot);
         }
 
         [Theory]
@@ -95,7 +94,7 @@ namespace Tests
             player.Command("wait 6");
             Master.tutorialCounter = step;
             Hero.projectileCount = count;
-            player.Command("click Drop Projectile");
+            Set.ProjectileDrop(1);
             if (timed == null) { Assert.Empty(Loot); return; }
             var loot = Set.currentDrop.GetComponent<LootScript>();
             Assert.Equal(timed, loot.isTimed);
@@ -135,27 +134,30 @@ namespace Tests
         }
 
         [Fact]
-        public void PickUpsAddProjectilesHealthAndGold()
+        public void PickUpsAddProjectilesHealthAndGoldAndACutPieceSoundsOnTheFloor()
         {
-            var player = Fight(out _, "MASTERLEVEL", 3f);
+            var player = Fight(out var output, "MASTERLEVEL", 3f);
             player.Command("wait 6");
             Hero.projectileCount = 2;
-            player.Command("click Drop Projectile");
+            Set.ProjectileDrop(1);
             player.Command("contact ProjectileCupboard(Clone)" + HeroHead);
             Assert.Equal(3, Hero.projectileCount);
             Assert.Equal(3, Gui.heroProjectileBadges.Count(b => b));
             Assert.Equal(150, Master.bitsPieces);
+            player.Command("contact LootDebris(Clone)/CutPiece Floor");
+            player.Command("show");
+            Assert.Contains("sound: cutColliderClip on SFX", output.ToString());
             player.Command("wait 2");
             Assert.Null(Find("LootDebris(Clone)"));
+            // Each drop is touched before the next frame, whose Start phase would have started it.
             Master.heroHitpoints = 10;
             Set.HealthUpDrop();
-            player.Command("frames 1");
             player.Command("contact HealthPotion(Clone)" + HeroHead);
             Assert.Equal(10 + Master.heroMaxHitpoints * .3f, Master.heroHitpoints, 3);
             Set.GoldDrop();
-            player.Command("frames 1");
             player.Command("contact GoldChest(Clone)" + HeroHead);
             Assert.Equal(30, Master.gold);
+            Assert.DoesNotContain("Exception", output.ToString());
         }
 
         [Fact]
@@ -163,7 +165,7 @@ namespace Tests
         {
             var player = Fight(out var output);
             player.Command("wait 6");
-            player.Command("click Drop Projectile");
+            Set.ProjectileDrop(1);
             player.Command("contact ProjectileCupboard(Clone)" + HeroHead);
             Assert.Equal(3, Gui.heroProjectileBadges.Count(b => b && b.activeSelf));
             player.Command("press left");

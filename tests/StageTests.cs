@@ -53,18 +53,22 @@ namespace Tests
         }
 
         [Fact]
-        public void ASwordKillsTheBatForGoldAndHealthTillItsLoopsRunOut()
+        public void TheSwordHitsTheEnemyAndItsBladeKillsTheBatForGoldAndHealthTillItsLoopsRunOut()
         {
             var player = Fight(2, out var output);
+            player.Command("wait 3.5");
+            player.Command("press right");
+            player.Command("contact " + Sword + " Enemy/skeleton/head_bone");
+            Assert.True(Master.guiController.GetComponent<GUIController>().enemyHealthBar.sliderValue < 1);
             var bat = GameObject.Find("Bat");
             Assert.Same(Set.stageSets[2], bat.transform.parent.parent.gameObject);
             int gold = Master.gold;
             float health = Master.heroHitpoints;
-            player.Command("contact " + Sword + " Bat");
+            player.Command("contact " + Sword + "/Blade Bat");
             Assert.Equal(gold, Master.gold);
             for (int kill = 1; kill <= 3; kill++)
             {
-                player.Command("contact " + Sword + " Bat");
+                player.Command("contact " + Sword + "/Blade Bat");
                 Assert.Equal(gold + 5 * kill, Master.gold);
                 Assert.Equal(health + 10 * kill, Master.heroHitpoints);
                 Assert.Equal(kill < 3, (bool)bat);

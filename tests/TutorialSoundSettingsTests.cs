@@ -47,19 +47,16 @@ namespace Tests
             Assert.Contains("panel tutorialMovePanel: Panel In", Do("show"));
             Assert.Equal(0, Master.enemyScript.moveSpeed);
             Assert.Contains("panel tutorialAttackPanel1: Panel In", Do("click Try Attacks\nshow"));
-            Hit("right");
-            Assert.Equal(2, Master.tutorialCounter);
-            Hit("down");
-            Assert.Equal(3, Master.tutorialCounter);
-            Hit("up");
-            Assert.Equal(4, Master.tutorialCounter);
+            foreach (var (key, step) in new[] { ("right", 2), ("down", 3), ("up", 4) })
+            {
+                Do("press " + key + "\ncontact Hero/skeleton/head_bone/neck/right_up_arm/right_elbow/right_hand Enemy/skeleton/head_bone\nwait 0.3");
+                Assert.Equal(step, Master.tutorialCounter);
+            }
             Do("wait 6\npress space");
             Assert.Equal(5, Master.tutorialCounter);
-            Assert.Contains("PowerUpPotion(Clone)", Do("objects"));
-            Do("contact Hero/skeleton/head_bone PuppetPieces/PowerUpPotion(Clone)");
+            Assert.Contains("ProjectileCupboard(Clone)", Do("wait 10\nobjects"));
+            Assert.Contains("sprites heroPowerUpMeter: projectile badge x3", Do("contact Hero/skeleton/head_bone PuppetPieces/ProjectileCupboard(Clone)\nshow"));
             Assert.Equal(6, Master.tutorialCounter);
-            Do("click Drop Projectile\ncontact Hero/skeleton/head_bone PuppetPieces/ProjectileCupboard(Clone)");
-            Assert.Equal(3, Master.heroScript.projectileCount);
             var text = Do("press left\nwait 0.3\nshow");
             Assert.Equal(0, Master.tutorialCounter);
             Assert.Equal(5, Master.enemyScript.moveSpeed);
@@ -87,10 +84,12 @@ namespace Tests
         public void BlockingOutsideStepFourDropsNothingAndAThrowOutsideStepSixEndsNothing()
         {
             Fight();
-            Do("click Try Attacks\nwait 6\npress space\nclick Drop Projectile\ncontact Hero/skeleton/head_bone PuppetPieces/ProjectileCupboard(Clone)\npress left");
+            Do("click Try Attacks\nwait 6\npress space");
+            Assert.DoesNotContain("ProjectileCupboard", Do("objects"));
+            Master.setMaster.ProjectileDrop(1);
+            Do("contact Hero/skeleton/head_bone PuppetPieces/ProjectileCupboard(Clone)\npress left");
             Assert.Equal(1, Master.tutorialCounter);
             Assert.Equal(2, Master.heroScript.projectileCount);
-            Assert.DoesNotContain("PowerUpPotion", Do("objects"));
         }
 
         [Fact]
@@ -107,21 +106,16 @@ namespace Tests
         }
 
         [Fact]
-        public void ANewMusicClipStartsOnlyWhenTheChannelIsIdle()
+        public void ANewMusicClipStartsAtOnceAndTheSameClipPlaysOn()
         {
             Fight();
-            Cam.StopMusic();
-            Cam.musicLibrary_1_intro = new[] { new AudioClip { name = "intro", length = 2 } };
             Cam.musicLibrary_1_low = new[] { new AudioClip { name = "low", length = 10 } };
-            Cam.musicPositionIntro();
             Do("wait 1");
             Cam.musicPositionLow();
-            Assert.True(Cam.musicChannel.isPlaying);
-            Do("wait 1.1");
-            Assert.False(Cam.musicChannel.isPlaying);
+            Assert.Contains("sound: low on Music", Do("show"));
+            Do("wait 9.5");
             Cam.musicPositionLow();
-            Do("wait 5");
-            Assert.True(Cam.musicChannel.isPlaying);
+            Assert.DoesNotContain("sound: low on Music", Do("wait 0.6\nshow"));
         }
 
         [Fact]
@@ -255,10 +249,8 @@ namespace Tests
         public void TraceShowsTheSettingsAndASecondPressClearsThem()
         {
             Fight(false);
-            Do("click Trace\nframes 1");
-            Assert.Contains("deviceScreenSize 4:3", Master.testDisplay.text);
-            Do("click Trace\nframes 1");
-            Assert.Equal("", Master.testDisplay.text);
+            Assert.Contains("guitext TestDisplay:   deviceScreenSize 4:3", Do("click Trace\npress right\nshow"));
+            Assert.DoesNotContain("guitext TestDisplay", Do("click Trace\nframes 1\nshow"));
         }
 
         [Theory]

@@ -300,6 +300,7 @@ public class GestureSystem : MonoBehaviour {
         }
         m_Gestures = new Gesture[temp.Count];
         temp.CopyTo(m_Gestures);
+        RecognicedGesture = -1;
 
         Save();
     }

@@ -62,6 +62,8 @@ gameObject.rigidbody.AddForce(transform.forward * -700, ForceMode.VelocityChange
 			}
 			
 			
+			if(isHero) puppetMaster.lastHeroDamagePoint = colliderPos.position; else puppetMaster.lastEnemyDamagePoint = colliderPos.position;
+
 			// Damage is routed by root tag, so hero and enemy pieces report to different sides.
 			if(puppetMasterObj && weaponScript) puppetMaster.ReceivedHit(transform.root.tag,weaponScript.weaponPower);
 			

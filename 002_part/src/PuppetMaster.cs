@@ -1707,6 +1707,7 @@ public class PuppetMaster : MonoBehaviour
                 heroHitpoints -= damageAmount;
                 heroHitFloat = heroHitpoints / heroMaxHitpoints;
                 guiController.SendMessage("SetHeroHealth", heroHitFloat);
+                guiController.SendMessage("SetHeroHUDText", damageAmount.ToString());
                 if (heroHitFloat < .3f) HeroHealthAlert();
 
                 if (heroHitpoints < 0 && heroIsAlive == true)  Death(defender);
@@ -1729,6 +1730,7 @@ public class PuppetMaster : MonoBehaviour
                 enemyHitpoints -= damageAmount;
                 enemyHitFloat = enemyHitpoints / enemyMaxHitpoints;
                 guiController.SendMessage("SetEnemyHealth", enemyHitFloat);
+                guiController.SendMessage("SetEnemyHUDText", damageAmount.ToString());
 
                 if(enemyHitFloat <= 1) Camera.main.SendMessage("musicPositionLow");
                 if (enemyHitFloat < .65f) Camera.main.SendMessage("musicPositionMid");

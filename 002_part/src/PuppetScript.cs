@@ -317,8 +317,8 @@ if(puppetMaster.tutorialCounter == 4 && puppetMaster.lastAttackString == "Block"
 Debug.Log("dropping projectile tutorial atttack5");
 		puppetMaster.guiController.SendMessage("TutorialAttack5");
 
-///TUT of power when blocking
-puppetMaster.setMaster.SendMessage("PowerUpDrop");
+///TUT of projectile when blocking
+puppetMaster.setMaster.SendMessage("ProjectileDrop", 1);
 }
 }
 

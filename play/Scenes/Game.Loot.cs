@@ -6,7 +6,7 @@ namespace Play
 {
     public static partial class Scenes
     {
-        /// <summary>Loot and weapons: the loot's effects, the chests' cut pieces, the drop buttons, the killing floor, the puppets' auto attack and legs, the wizard's shooting and sticky weapons.</summary>
+        /// <summary>Loot and weapons: the loot's effects, the chests' cut pieces, the killing floor, the puppets' auto attack and legs, the wizard's shooting and sticky weapons.</summary>
         static partial void LootParts(GameRefs g)
         {
             var s = g.setMaster;
@@ -24,8 +24,6 @@ namespace Play
                 loot.GetComponent<LootScript>().lootFX = sparkle;
             s.lootGoldChest.GetComponent<LootScript>().debrisFX = s.lootProjectile.GetComponent<LootScript>().debrisFX = burst;
 
-            // Nothing in the fight calls the speed drop: the stage's button does (the projectile drop's is on tutorial panel 5).
-            Button("Drop Speed Potion", s.gameObject, "SpeedDrop");
             Obj("KillingFloor", g.stage, 0, 10).Add<BoxCollider>(c => { c.isTrigger = true; c.size = new Vector3(400, 10, 100); });
 
             var sticky = Prefab(Obj("ElectricSticky"));

@@ -9,12 +9,12 @@ namespace Play
         /// <summary>The stage and the story. Each enemy's set (off until SetBG shows it) has drifting clouds and an enemy layer
         /// with a bat that a sword kills for gold and health. The backdrop and skirt scroll with the set. The story has its
         /// enemies and two journeys, each a marker track leading to a destination that adds an enemy, tells its plot and sets
-        /// the light. The swords are tagged "Sword", as the bat looks for.</summary>
+        /// the light. Each sword keeps its "Weapon" tag and has a blade tagged "Sword", as the bat looks for.</summary>
         static partial void StageParts(GameRefs g)
         {
             var puppets = g.puppetMaster.puppets;
             foreach (var w in puppets.SelectMany(p => p.GetComponent<PuppetScript>().allWeapons))
-                if (w.GetComponent<Weapon>().weaponName.EndsWith("Sword")) w.tag = "Sword";
+                if (w.GetComponent<Weapon>().weaponName.EndsWith("Sword")) Prefab(Obj("Blade", w, tag: "Sword")).Add<BoxCollider>();
 
             foreach (var set in g.setMaster.stageSets)
             {

@@ -16,8 +16,6 @@ namespace Play
             }
 
             Buttons(g.gui.tutorialMovePanel.gameObject, gui, ("Try Attacks", "TutorialAttack1"));
-            // At step 5 SetMaster drops the projectile cupboard untimed, for the hero to pick up and throw at step 6.
-            Button("Drop Projectile", g.setMaster.gameObject, "ProjectileDrop", 1, g.gui.tutorialAttackPanel5.gameObject);
             g.gui.skipTutorialButtonLabel.text = "Skip";
             Buttons(g.gui.skipTutorialButtonLabel.gameObject, gui, ("Skip Tutorial", "SkipTutorial"));
             Buttons(g.gui.pauseButton.gameObject, gui, ("Pause", "PauseGame"));

@@ -95,7 +95,9 @@ namespace Play
                 s.leftCurtain = Obj("LeftCurtain", curtain, 91);
                 s.rightCurtain = Obj("RightCurtain", curtain, -91);
                 s.backdropRenderer = backdrop.Add<MeshRenderer>();
-                s.floorRenderer = Piece("Floor", 0, 40).Add<MeshRenderer>();
+                var floor = Obj("Floor", g.stage, 0, 40, tag: "Floor");
+                floor.Add<BoxCollider>(c => c.size = new Vector3(400, 2, 100));
+                s.floorRenderer = floor.Add<MeshRenderer>();
                 s.backdrops = puppets.Select(pp => new Texture { name = pp.name + " backdrop" }).ToArray();
                 s.backdropColor = puppets.Select((pp, i) => new Color(1 - i / 20f, 1 - i / 20f, 1)).ToArray();
                 s.floorColor = s.backdropColor.ToArray();

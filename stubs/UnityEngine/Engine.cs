@@ -90,8 +90,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance();
-            foreach (var b in Behaviours())
-                if (!b.started && b.enabled && b.gameObject.Live) { b.started = true; Run(b, "Start"); }
+            StartPending();
             Phase("Update");
             RunCoroutines();
             Phase("LateUpdate");
@@ -107,6 +106,13 @@ namespace UnityEngine
                 var level = pendingLevel; pendingLevel = null;
                 Load(level is int i ? (i < BuildOrder.Length ? BuildOrder[i] : "#" + i) : (string)level);
             }
+        }
+
+        /// <summary>Start on every enabled, live script that has not had it.</summary>
+        internal static void StartPending()
+        {
+            foreach (var b in Behaviours())
+                if (!b.started && b.enabled && b.gameObject.Live) { b.started = true; Run(b, "Start"); }
         }
 
         static List<MonoBehaviour> Behaviours() =>

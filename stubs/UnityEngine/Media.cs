@@ -12,7 +12,9 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
+        AudioClip current;
+        /// <summary>Assigning another clip stops the one playing; the new one plays at the next Play.</summary>
+        public AudioClip clip { get => current; set { if (value != current) Stop(); current = value; } }
         public float volume = 1;
         public float pitch = 1;
         public bool loop;

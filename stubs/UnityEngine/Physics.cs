@@ -102,9 +102,11 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius) =>
             Colliders().Where(c => Vector3.Distance(c.transform.position, position) <= radius + c.size.magnitude / 2).ToArray();
 
-        /// <summary>Reports a contact between two objects: OnTrigger* when either collider is a trigger, else OnCollision*, on both.</summary>
+        /// <summary>Reports a contact between two objects: OnTrigger* when either collider is a trigger, else OnCollision*, on both.
+        /// Scripts whose Start is still to come have it first, as no physics message reaches a script before its Start.</summary>
         public static void ReportContact(GameObject a, GameObject b, ContactPhase phase)
         {
+            Engine.StartPending();
             Collider ca = a.GetComponent<Collider>() ?? a.AddComponent<Collider>(), cb = b.GetComponent<Collider>() ?? b.AddComponent<Collider>();
             bool trigger = ca.isTrigger || cb.isTrigger;
             string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
