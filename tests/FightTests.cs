@@ -84,14 +84,17 @@ namespace Tests
             var first = Master;
             player.Command("hold right");
             var alerts = new System.Collections.Generic.List<string>();
+            bool roundWonCue = false;
             for (int i = 0; i < 4000 && Master == first; i++)
             {
+                if (alerts.Count == 6) roundWonCue |= Gui.cameraController.musicChannel.clip == Gui.cameraController.winRoundClip;
                 var weapon = Master.enemyScript ? Master.enemyScript.activeWeapon : null;
                 if (weapon && Master.heroTransform) player.Command("contact " + PathOf(weapon.transform) + " Hero/skeleton/head_bone");
                 else player.Command("frames 1");
                 if (Master == first && alerts.LastOrDefault() != Alert) alerts.Add(Alert);
             }
             Assert.Equal(new[] { "Round 1", "LOSER!", "Round 2", "LOSER!", "Round 3", "LOSER!" }, alerts);
+            Assert.False(roundWonCue);
             Assert.Equal(1, PlayerPrefs.GetInt("MATCH"));
             Assert.Contains("resetting match", output.ToString());
             Assert.Equal("Game", Application.loadedLevelName);
@@ -118,6 +121,7 @@ namespace Tests
             float before = hero ? m.heroHitpoints : m.enemyHitpoints;
             m.ReceivedHit(receiver, power);
             Assert.Equal(damage, before - (hero ? m.heroHitpoints : m.enemyHitpoints));
+            Assert.False(hero ? m.enemyFreeSpinsExtraDamage : m.heroFreeSpinsExtraDamage);
             m.heroHitLock = m.enemyHitLock = false;
             m.ReceivedHit(receiver, power);
             Assert.Equal(damage, before - (hero ? m.heroHitpoints : m.enemyHitpoints));
@@ -169,23 +173,29 @@ namespace Tests
             m.StartCoroutine(m.Damage("Enemy", 1));
             Assert.True(m.isHeroPoweredUp);
             Assert.Equal(1, m.heroFreeSpins);
+            m.is2Player = true; m.enemyFreeSpins = 1;
             m.AttackB("hero");
             Assert.Equal(0, m.heroFreeSpins);
+            Assert.Equal(1, m.enemyFreeSpins);
+            m.is2Player = false;
             float before = m.enemyHitpoints;
             m.ReceivedHit("Enemy", 1);
             Assert.Equal((1 + 6) * 4, before - m.enemyHitpoints);
             player.Command("wait 10.1");
             Assert.False(m.isHeroPoweredUp);
+            m.StartCoroutine(m.Damage("Enemy", 1));
+            Assert.False(m.isHeroPoweredUp);
+            Assert.Equal(.4f, Gui.heroPowerUpMeter.sliderValue, 3);
         }
 
         [Fact]
-        public void DeathComesBelowZeroCutsTheStringsAndDropsTheWeaponAndTwoDeathsInARoundCountForNeither()
+        public void DeathComesAtZeroCutsTheStringsAndDropsTheWeaponAndTwoDeathsInARoundCountForNeither()
         {
             var player = Fight(out _);
             var m = Master;
             var enemy = m.enemyScript;
             var weapon = enemy.activeWeapon;
-            m.StartCoroutine(m.Damage("Enemy", (int)m.enemyHitpoints));
+            m.StartCoroutine(m.Damage("Enemy", (int)m.enemyHitpoints - 1));
             Assert.True(PuppetMaster.enemyIsAlive);
             m.StartCoroutine(m.Damage("Enemy", 1));
             Assert.False(PuppetMaster.enemyIsAlive);
@@ -265,6 +275,15 @@ namespace Tests
             Assert.Equal(attack, Master.lastAttackString);
             Assert.Equal(attack == "Block", PuppetMaster.heroIsBlocking);
             Assert.Equal(movesRight, Master.heroTransform.transform.position.x > x);
+        }
+
+        [Fact]
+        public void TheLeftHalfsTouchMovesTheHeroUpToTheScreensLeftBound()
+        {
+            var player = Fight(out _, "DeviceAspect", "16:9");
+            player.Command("touch 1 began 300 300");
+            for (int i = 0; i < 60; i++) player.Command("touch 1 moved 0 300");
+            Assert.Equal(-70, Master.heroTransform.transform.position.x);
         }
 
         [Theory]

@@ -76,7 +76,7 @@ namespace Tests
             Do(player, "click TrainingDemo\nframes 1\nclick X #3");
             Assert.Equal("Square Circle Square Circle", Names(GS));
             Assert.DoesNotContain("Triangle", File.ReadAllText(Path.Combine(data, "Gestures.txt")));
-            Do(player, "type 0 \nframes 1\nshow");
+            Do(player, "type 0 \nframes 1\nshow\ntype 0 -\nframes 1");
             Assert.Equal(0, GS.MaxCostToMatchGesture);
             Assert.Contains("field: 0", output.ToString());
             Assert.DoesNotContain("Exception", output.ToString());

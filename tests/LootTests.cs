@@ -154,6 +154,9 @@ namespace Tests
             Set.HealthUpDrop();
             player.Command("contact HealthPotion(Clone)" + HeroHead);
             Assert.Equal(10 + Master.heroMaxHitpoints * .3f, Master.heroHitpoints, 3);
+            Master.heroHitpoints = Master.heroMaxHitpoints - 1;
+            Master.HeroHealthUp();
+            Assert.Equal(Master.heroMaxHitpoints, Master.heroHitpoints);
             Set.GoldDrop();
             player.Command("contact GoldChest(Clone)" + HeroHead);
             Assert.Equal(30, Master.gold);
@@ -217,6 +220,8 @@ namespace Tests
             if (!taken) return;
             Assert.Same(Resources.Load(name.Replace("(Clone)", "")), Hero.allWeapons[1]);
             Assert.Equal(1, Hero.currentWeaponIndex);
+            player.Command("wait 1");
+            Assert.DoesNotContain("finding weapon", output.ToString());
             Assert.DoesNotContain("Exception", output.ToString());
         }
 

@@ -60,9 +60,11 @@ namespace Tests
             Assert.Equal("medium", PlayerPrefs.GetString("DIFFICULTY"));
             Assert.Equal(3f, PlayerPrefs.GetFloat("MASTERLEVEL"));
 
+            PlayerPrefs.SetInt("EnemyIndex", 4);
             player = Run.Start("Setup", out output, data);
             player.Command("frames 1");
             player.Command("show");
+            Assert.Equal(4, PlayerPrefs.GetInt("EnemyIndex"));
             Assert.Contains("panel StartPanel: Panel_Down", output.ToString());
             Assert.DoesNotContain("NewGamePanel", output.ToString());
             player.Command("click Resume");

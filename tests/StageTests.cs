@@ -63,7 +63,7 @@ namespace Tests
             var bat = GameObject.Find("Bat");
             Assert.Same(Set.stageSets[2], bat.transform.parent.parent.gameObject);
             int gold = Master.gold;
-            float health = Master.heroHitpoints;
+            float health = Master.heroHitpoints -= 40;
             player.Command("contact " + Sword + "/Blade Bat");
             Assert.Equal(gold, Master.gold);
             for (int kill = 1; kill <= 3; kill++)
@@ -73,6 +73,8 @@ namespace Tests
                 Assert.Equal(health + 10 * kill, Master.heroHitpoints);
                 Assert.Equal(kill < 3, (bool)bat);
             }
+            Master.AddHealth(50);
+            Assert.Equal(Master.heroMaxHitpoints, Master.heroHitpoints);
             Assert.DoesNotContain("Exception", output.ToString());
         }
 
@@ -92,7 +94,10 @@ namespace Tests
             Assert.True(line.Length == 20 && line.All(p => p.x >= 0 && p.x < 80) && line.Distinct().Count() > 1);
             Assert.Equal(Color.Lerp(Color.white, new Color(1, .5f, .3f), Time.time * .1f), RenderSettings.ambientLight);
             player.Command("contact KarateKnight/Radar BlackKnight exit");
-            Assert.Contains("SendMessage StopAttackRoutine has no receiver!", output.ToString());
+            Assert.DoesNotContain("StopAttackRoutine", output.ToString());
+            GameObject.Find("BlackKnight").tag = "MyPuppet";
+            player.Command("contact KarateKnight/Radar BlackKnight exit");
+            Assert.Single(output.ToString().Split('\n'), l => l.Contains("SendMessage StopAttackRoutine has no receiver!"));
             Assert.DoesNotContain("Exception", output.ToString());
         }
 
@@ -122,18 +127,25 @@ namespace Tests
         }
 
         [Fact]
-        public void FadeOutEndsOnBlackAndSetBGShowsOneSetInItsColour()
+        public void FadeOutDarkensTheShownBackdropToBlackInASecondAndSetBGShowsOneSetInItsColours()
         {
             var player = Game(out _);
             player.Command("wait 1");
+            Set.SetBG(2);
             Set.SendMessage("FadeOut");
             player.Command("wait 0.15");
+            var fading = Set.backdropRenderer.material.color;
+            Assert.NotEqual(Color.black, fading);
+            Assert.Equal(.9f, fading.r / fading.b, 3);
+            player.Command("wait 1");
             Assert.Equal(Color.black, Set.backdropRenderer.material.color);
             Assert.Equal(Color.black, Set.floorRenderer.material.color);
             Assert.Equal(0, Set.mainLight.intensity);
             Set.SetBG(3);
             Assert.Equal(new[] { 3 }, Enumerable.Range(0, 9).Where(i => Set.stageSets[i].activeSelf));
             Assert.Equal(Set.backdropColor[3], Set.backdropRenderer.material.color);
+            Assert.Equal(Set.floorColor[3], Set.floorRenderer.material.color);
+            Assert.Equal(Set.directionalLightColor[3], Set.mainLight.color);
             Assert.Equal("Leo backdrop", Set.backdropRenderer.material.mainTexture.name);
         }
 

@@ -1046,21 +1046,21 @@ public class GUIController : MonoBehaviour
 		{
 			projectile1Checkbox.isChecked = true;
 			projectile1CheckSprite.GetComponent<UISprite>().color = new Color(1f,1f,1f,1f);
-			projectileCurrentLabel.text = puppetMaster.heroScript.activeWeaponScript.weaponName;
+			projectileCurrentLabel.text = puppetMaster.heroScript.activeProjectileScript.weaponName;
 		}
 		
 		if(chooseProjectileIndex == 2)
 		{
 			projectile2Checkbox.isChecked = true;
 			projectile2CheckSprite.GetComponent<UISprite>().color = new Color(1f,1f,1f,1f);
-			projectileCurrentLabel.text = puppetMaster.heroScript.activeWeaponScript.weaponName;
+			projectileCurrentLabel.text = puppetMaster.heroScript.activeProjectileScript.weaponName;
 		}
 		
 		if(chooseProjectileIndex == 3)
 		{
 			projectile3Checkbox.isChecked = true;
 			projectile3CheckSprite.GetComponent<UISprite>().color = new Color(1f,1f,1f,1f);
-			projectileCurrentLabel.text = puppetMaster.heroScript.activeWeaponScript.weaponName;
+			projectileCurrentLabel.text = puppetMaster.heroScript.activeProjectileScript.weaponName;
 		}
 		
 		

@@ -77,10 +77,10 @@ public class InGameEDITGestureSystem : MonoBehaviour {
         GUILayout.Label(string.Empty);
         GUILayout.Label("Max Cost to match gesture:");
         string temp = GUILayout.TextField(m_GS.MaxCostToMatchGesture.ToString());
-        // An empty field is read as 0 so clearing it while typing does not reach float.Parse with
-        // empty text.
+        // An empty field is read as 0; text that is not a number leaves the cost as it was.
         if (temp == string.Empty) temp = "0";
-        m_GS.MaxCostToMatchGesture = float.Parse(temp);
+        float cost;
+        if (float.TryParse(temp, out cost)) m_GS.MaxCostToMatchGesture = cost;
         GUILayout.Label("Gestures:");
         DisplayGestures();
 
@@ -128,7 +128,7 @@ public class InGameEDITGestureSystem : MonoBehaviour {
 
         // The skin applies to the centred label drawn after this point.
         GUI.skin = m_Skin;
-        GUI.Label(new Rect((Screen.width - 200) * 0.5f,0,400,200), m_GS.GetLastRecognicedGesture());
+        GUI.Label(new Rect((Screen.width - 400) * 0.5f,0,400,200), m_GS.GetLastRecognicedGesture());
     }
 
     void DisplayGestures()
@@ -153,9 +153,9 @@ public class InGameEDITGestureSystem : MonoBehaviour {
             if(SameGesture)
             {
                 GUILayout.BeginHorizontal();
-                if (Application.isPlaying && GUILayout.Button("+", GUILayout.MaxWidth(40)))
+                if (Application.isPlaying && GUILayout.Button("+", GUILayout.MaxWidth(40)) && m_GS.m_ByteArray.Count != 0 && !m_GS.m_Record)
                 {
-                    // Adds the current recording as another sample under this name and saves the
+                    // Adds the finished recording as another sample under this name and saves the
                     // file.
                     m_GS.SaveGesture(m_GS.m_ByteArray, m_GS.m_Gestures[i].Output);
                 }

@@ -15,8 +15,6 @@ public virtual void  OnTriggerEnter ( Collider other   ){
 }
 
 public virtual void  OnTriggerExit ( Collider other   ){
-	SendMessageUpwards("StopAttackRoutine");
-	
 	if(other.tag == "MyPuppet"){
 		SendMessageUpwards("StopAttackRoutine");
 	}

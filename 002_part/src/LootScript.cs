@@ -51,8 +51,10 @@ public class LootScript : MonoBehaviour {
 			if (destroyTime < 0)
 					if (autoBreak)
 							KillLoot ("");
-					else
+					else {
 							StartCoroutine (PullUp ());
+							isAlive = false;
+					}
 
 			yield return new WaitForSeconds (1);
 		}

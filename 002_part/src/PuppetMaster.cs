@@ -1026,7 +1026,7 @@ public class PuppetMaster : MonoBehaviour
 
                             //stage bounds
                             if (heroTransform.transform.position.x > heroRightBound) { heroTransform.transform.position = new Vector3(heroRightBound, heroTransform.transform.position.y, heroTransform.transform.position.z); }
-                            if (heroTransform.transform.position.x < -50) { heroTransform.transform.position = new Vector3(-50, heroTransform.transform.position.y, heroTransform.transform.position.z); }
+                            if (heroTransform.transform.position.x < leftBounds) { heroTransform.transform.position = new Vector3(leftBounds, heroTransform.transform.position.y, heroTransform.transform.position.z); }
                             if (heroTransform.transform.position.y > ceilingHeight) { heroTransform.transform.position = new Vector3(heroTransform.transform.position.x, ceilingHeight-1, heroTransform.transform.position.z); }
                             if (heroTransform.transform.position.y < floorHeight) { heroTransform.transform.position = new Vector3(heroTransform.transform.position.x, floorHeight, heroTransform.transform.position.z); }
 
@@ -1425,7 +1425,7 @@ public class PuppetMaster : MonoBehaviour
             lastAttackString = "Forward";
 
 
-            if (heroFreeSpins > 0 && heroScript.isDragon == false)
+            if (who == "hero" && heroFreeSpins > 0 && heroScript.isDragon == false)
             {
 
                 heroFreeSpins -= 1;
@@ -1436,7 +1436,7 @@ public class PuppetMaster : MonoBehaviour
 
             }
 
-            if (isHeroPoweredUp == true && heroSpinLock == false && enemyHitFloat <  .1f)
+            if (who == "hero" && isHeroPoweredUp == true && heroSpinLock == false && enemyHitFloat <  .1f)
                 {
                 heroFreeSpinsExtraDamage = true;
                 StopCoroutine("SpinPuppet");
@@ -1444,7 +1444,7 @@ public class PuppetMaster : MonoBehaviour
                 }
 
             //enemy
-            if (enemyFreeSpins > 0 && is2Player==true && enemyScript.isDragon == false)
+            if (who == "enemy" && enemyFreeSpins > 0 && is2Player==true && enemyScript.isDragon == false)
                         {
 
                             enemyFreeSpins -= 1;
@@ -1455,7 +1455,7 @@ public class PuppetMaster : MonoBehaviour
 
                         }
 
-            if (isEnemyPoweredUp == true && enemySpinLock == false && heroHitFloat  <  .1f)
+            if (who == "enemy" && isEnemyPoweredUp == true && enemySpinLock == false && heroHitFloat  <  .1f)
                         {
                             enemyFreeSpinsExtraDamage = true;
                             StopCoroutine("SpinPuppet");
@@ -1676,6 +1676,7 @@ public class PuppetMaster : MonoBehaviour
                 if (enemyFreeSpinsExtraDamage == true && is2Player==true) receivedDamage *= 4;
 
                 StartCoroutine(Damage(receiver, (int)receivedDamage));
+                enemyFreeSpinsExtraDamage = false;
 
 
 
@@ -1710,7 +1711,7 @@ public class PuppetMaster : MonoBehaviour
                 guiController.SendMessage("SetHeroHUDText", damageAmount.ToString());
                 if (heroHitFloat < .3f) HeroHealthAlert();
 
-                if (heroHitpoints < 0 && heroIsAlive == true)  Death(defender);
+                if (heroHitpoints <= 0 && heroIsAlive == true)  Death(defender);
                 int drop;
                 if (UnityEngine.Mathf.Abs(drop = UnityEngine.Random.Range(0, 10)) == 0) StartCoroutine(heroScript.DropWeapon());
 
@@ -1737,7 +1738,7 @@ public class PuppetMaster : MonoBehaviour
 
                 if (enemyHitFloat < .3f) { EnemyHealthAlert(); Camera.main.SendMessage("musicPositionHi"); }
 
-                if (enemyHitpoints < 0 && enemyIsAlive == true) Death(defender);
+                if (enemyHitpoints <= 0 && enemyIsAlive == true) Death(defender);
                 int drop;
                 if (UnityEngine.Mathf.Abs(drop = UnityEngine.Random.Range(0, 10)) == 0) StartCoroutine(enemyScript.DropWeapon());
 
@@ -1806,7 +1807,8 @@ public class PuppetMaster : MonoBehaviour
             yield return new WaitForSeconds(powerUpTimeLimit);
             heroScript.TrailsOff();
             isHeroPoweredUp = false;
-            powerUpModifierHero = 1;
+            powerUpModifierHero = 0;
+            guiController.SendMessage("SetHeroPowerUpMeter", powerUpModifierHero);
             heroBlockPowerUpAwarded = false;
             guiController.SendMessage("StopPulseHeroPower");
         }
@@ -1832,7 +1834,8 @@ public class PuppetMaster : MonoBehaviour
             yield return new WaitForSeconds(powerUpTimeLimit);
             enemyScript.TrailsOff();
             isEnemyPoweredUp = false;
-            powerUpModifierEnemy = 1;
+            powerUpModifierEnemy = 0;
+            guiController.SendMessage("SetEnemyPowerUpMeter", powerUpModifierEnemy);
             guiController.SendMessage("StopPulseEnemyPower");
         }
 
@@ -1869,10 +1872,8 @@ public class PuppetMaster : MonoBehaviour
         {
 
             if (moveTrackArray[0] == heroScript.combo1[0] && moveTrackArray[1] == heroScript.combo1[1] && moveTrackArray[2] == heroScript.combo1[2]) StartCoroutine(DoCombo("combo1"));
-            else heroScript.Attack(currentHeroAttack);
-            if (moveTrackArray[0] == heroScript.combo2[0] && moveTrackArray[1] == heroScript.combo2[1] && moveTrackArray[2] == heroScript.combo2[2]) StartCoroutine(DoCombo("combo2"));
-            else heroScript.Attack(currentHeroAttack);
-            if (moveTrackArray[0] == heroScript.combo3[0] && moveTrackArray[1] == heroScript.combo3[1] && moveTrackArray[2] == heroScript.combo3[2]) StartCoroutine(DoCombo("combo3"));
+            else if (moveTrackArray[0] == heroScript.combo2[0] && moveTrackArray[1] == heroScript.combo2[1] && moveTrackArray[2] == heroScript.combo2[2]) StartCoroutine(DoCombo("combo2"));
+            else if (moveTrackArray[0] == heroScript.combo3[0] && moveTrackArray[1] == heroScript.combo3[1] && moveTrackArray[2] == heroScript.combo3[2]) StartCoroutine(DoCombo("combo3"));
             else heroScript.Attack(currentHeroAttack);
         }
 
@@ -1956,7 +1957,6 @@ public class PuppetMaster : MonoBehaviour
         {
             bool passBool = true;
 
-            if (!roundEnded) StartCoroutine(TimeEndRound());
             Camera.main.SendMessage("PlayLoserAudio");
             enemyWon = true;
             enemyRoundCounter++;
@@ -1979,6 +1979,7 @@ public class PuppetMaster : MonoBehaviour
                 //EndMatch
                 StartCoroutine(MatchLost());
             }
+            else if (!roundEnded) StartCoroutine(TimeEndRound());
 
         }
 
@@ -2500,6 +2501,7 @@ public class PuppetMaster : MonoBehaviour
         {
 
             heroHitpoints += (heroMaxHitpoints * .3f);
+            if (heroHitpoints > heroMaxHitpoints) heroHitpoints = heroMaxHitpoints;
             heroHitFloat = heroHitpoints / heroMaxHitpoints;
             guiController.SendMessage("SetHeroHealth", heroHitFloat);
             if (heroHitFloat > .3f) guiController.SendMessage("StopPulseHeroHealth");
@@ -2511,6 +2513,7 @@ public class PuppetMaster : MonoBehaviour
         {
 
             enemyHitpoints += (enemyMaxHitpoints * .3f);
+            if (enemyHitpoints > enemyMaxHitpoints) enemyHitpoints = enemyMaxHitpoints;
             enemyHitFloat = enemyHitpoints / enemyMaxHitpoints;
             guiController.SendMessage("SetEnemyHealth", enemyHitFloat);
             if (enemyHitFloat > .3f) guiController.SendMessage("StopPulseEnemyHealth");
@@ -2536,18 +2539,20 @@ public class PuppetMaster : MonoBehaviour
 
 			Debug.Log("speed up");
 
+			float swipeSpeed = moveSwipeSpeed;
 			moveSwipeSpeed = .5f; 
 			Time.timeScale = .3f;
 			yield return new WaitForSeconds (2);
 
 			Time.timeScale = 1;
 
-			moveSwipeSpeed =.2f;
+			moveSwipeSpeed = swipeSpeed;
 		}
 
         public virtual void AddHealth(int howMuch)
         {
             heroHitpoints += howMuch;
+            if (heroHitpoints > heroMaxHitpoints) heroHitpoints = heroMaxHitpoints;
             heroHitFloat = heroHitpoints / heroMaxHitpoints;
             guiController.SendMessage("SetHeroHealth", heroHitFloat);
             if (heroHitFloat > .3f) guiController.SendMessage("StopPulseHeroHealth");

@@ -575,7 +575,7 @@ if(currentWeaponIndex > 0 && !isDragon && activeWeapon)
 
 public virtual IEnumerator FindDroppedWeapon(GameObject weaponToFind)
 {
-	while(true)
+	while(weaponToFind)
 	{
 	if (isDragon) {StopCoroutine("FindDroppedWeapon"); yield break;}
 	Debug.Log("finding weapon "+weaponToFind.gameObject.transform.parent.tag);

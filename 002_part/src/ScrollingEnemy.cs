@@ -60,10 +60,10 @@ public class ScrollingEnemy : MonoBehaviour{
 	}
 
 	public	virtual void ResetPiece(){
-		// The decrement happens before the test. A loopAmount of 1 gives a single crossing, and 0
-		// or less destroys the enemy on its first reset.
+		// The decrement happens before the test. Unless endlessLoop is set, a loopAmount of 1 gives a
+		// single crossing, and 0 or less destroys the enemy on its first reset.
 		loopAmount--;
-		if (loopAmount>0){
+		if (endlessLoop || loopAmount>0){
 		Vector3 resetPos = transform.position;
 		resetPos.x = startPos.x;
 		transform.position = resetPos;

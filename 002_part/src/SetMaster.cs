@@ -114,8 +114,8 @@ public class SetMaster : MonoBehaviour{
 	}//end of AdjustForScreens
 	
 	/// <summary>
-	/// whatBG must be a valid index into backdrops, stageSets and backdropColor, so the three
-	/// arrays have to share one order.
+	/// whatBG must be a valid index into backdrops, stageSets, backdropColor, floorColor and
+	/// directionalLightColor, so the five arrays have to share one order.
 	/// </summary>
 	public virtual void SetBG(int whatBG){	//sets the backdrop wallpaper and directional light color, and then puts the
 											//	enemies and environment in that wallpaper's folder into the mix.
@@ -128,9 +128,11 @@ public class SetMaster : MonoBehaviour{
 		}//end of for
 		stageSets[whatBG].SetActiveRecursively(true);	//...turns on the current environment/enemy set
 
-		// This puts back the color FadeOut left black. It must run before the backdrop is shown
+		// This puts back the colors FadeOut left black. It must run before the backdrop is shown
 		// again.
 		backdropRenderer.material.color = backdropColor[whatBG];	//re-inits the color of the backdrop in case it was faded out
+		floorRenderer.material.color = floorColor[whatBG];
+		mainLight.color = directionalLightColor[whatBG];
 	}//end of SetBG
 	
 	public	virtual IEnumerator FadeIn (){	//fades the ambient light from what it is now to 100% brightness
@@ -145,15 +147,15 @@ public class SetMaster : MonoBehaviour{
 	}//end of FadeIn
 	
 	public	virtual IEnumerator FadeOut (){	//fades the ambient light (slow) and backdrop and floor (faster) to black
-			// The fade factor is Time.time, which Color.Lerp clamps to 1. After the first second
-			// of play the colors go straight to black, and the loop ends when the backdrop equals
-			// black exactly. Index 0 colors are used whatever backdrop is showing.
+			// The fade factor is the time since the fade began, which Color.Lerp clamps to 1, so the
+			// current backdrop's colors reach black after one second and the loop ends there.
+			float fadeStart = Time.time;
 			while(backdropRenderer.material.color != Color.black){
 				mainLight.intensity = mainLight.intensity - 0.1f;
 				//lerps the current color to black given the current fade rate
-				backdropRenderer.material.color = Color.Lerp(backdropColor[0], Color.black, Time.time);	//must remember to re-set the color
+				backdropRenderer.material.color = Color.Lerp(backdropColor[currentBackdrop], Color.black, Time.time - fadeStart);	//must remember to re-set the color
 																						//	when coming back in
-				floorRenderer.material.color = Color.Lerp(floorColor[0], Color.black, Time.time);
+				floorRenderer.material.color = Color.Lerp(floorColor[currentBackdrop], Color.black, Time.time - fadeStart);
 				yield return new WaitForSeconds(0.1f);
 			}//end of while
 				backdropRenderer.material.color = Color.black;	//sets screen entirely black at end of fadeout

@@ -142,9 +142,9 @@ public class Setup : MonoBehaviour {
 	/// </summary>
 	public void SetDevicePref(){
 
-		PlayerPrefs.SetInt("HEROLEVEL_KarateKnight",1);
-		PlayerPrefs.SetInt("HERO_KarateKnight" + "ENEMYLEVEL_Bandit", 1);
-		PlayerPrefs.SetInt("EnemyIndex", 2);
+		if(!PlayerPrefs.HasKey("HEROLEVEL_KarateKnight")) PlayerPrefs.SetInt("HEROLEVEL_KarateKnight",1);
+		if(!PlayerPrefs.HasKey("HERO_KarateKnight" + "ENEMYLEVEL_Bandit")) PlayerPrefs.SetInt("HERO_KarateKnight" + "ENEMYLEVEL_Bandit", 1);
+		if(!PlayerPrefs.HasKey("EnemyIndex")) PlayerPrefs.SetInt("EnemyIndex", 2);
 		if (Camera.main.aspect >= 1.7f)
 			PlayerPrefs.SetString("DeviceAspect", "16:9");
 		else if (Camera.main.aspect >= 1.5f)

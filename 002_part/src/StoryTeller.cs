@@ -72,7 +72,7 @@ public class StoryTeller : MonoBehaviour {
 	public void Awake(){
 		episodeNumber = PlayerPrefs.GetInt("EpisodeNumber");
 		setMaster = GameObject.Find("SetMaster");
-		puppetMaster = (object)GameObject.Find("PuppetMaster") as PuppetMaster;
+		puppetMaster = GameObject.Find("PuppetMaster").GetComponent("PuppetMaster") as PuppetMaster;
 		
 
 	}
@@ -236,6 +236,7 @@ public class StoryTeller : MonoBehaviour {
 	}
 	public void DisplayPlotText(string[] whichTexts){
 		plotTexts = whichTexts;
+		plotTextIndex = 0;
 		if (plotTextIndex < plotTexts.Length){
 
 		}

@@ -17,7 +17,8 @@ public class WeaponDrop : MonoBehaviour {
 						isDropped = false;
 						Camera.main.SendMessage("PickupVFX", transform.position);
 						puppetToGrab = other.transform.root.GetComponent("PuppetScript") as PuppetScript;
-						puppetToGrab.allWeapons[1] = gameObject;
+						// The slot takes the weapon's prefab, since this instance is destroyed just below.
+						puppetToGrab.allWeapons[1] = (GameObject)Resources.Load(gameObject.name.Substring(0, gameObject.name.Length - 7));
 						puppetToGrab.EquipActiveWeapon(1);
 						Destroy (this.gameObject);
 				}
