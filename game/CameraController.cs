@@ -210,9 +210,9 @@ public virtual void  NoTrackCamera (){
 
 public virtual void  TrackCamera (){
 	// Needs an object tagged Hero with a child named CamTarget.
-	var baddie = GameObject.FindWithTag("Hero");
+	var hero = GameObject.FindWithTag("Hero");
 	
-	targetHero = baddie.transform.Find("CamTarget");
+	targetHero = hero.transform.Find("CamTarget");
 	
 	trackCamera = true;
 	Camera.main.fieldOfView = 32;

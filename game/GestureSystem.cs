@@ -108,12 +108,12 @@ public class GestureSystem : MonoBehaviour {
 
             // Sector k covers roughly 45k to 45k+45 degrees, result 0..7; e.g. 100 degrees gives
             // 77.5/45 = 1.72, rounded to 2.
-            GetDirection(Mathf.Abs(Mathf.RoundToInt((angle - 22.5f) / 45f)));
+            AddDirection(Mathf.Abs(Mathf.RoundToInt((angle - 22.5f) / 45f)));
 
             m_LastMousePosition = Input.mousePosition;
         }
     }
-    void GetDirection(int Dir)
+    void AddDirection(int Dir)
     {
         // Repeats collapse, so a straight stroke adds one code however long it is.
         if (m_LastDirection != Dir)

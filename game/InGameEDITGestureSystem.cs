@@ -136,21 +136,21 @@ public class InGameEDITGestureSystem : MonoBehaviour {
         ScrollPos = GUILayout.BeginScrollView(ScrollPos, GUILayout.MaxHeight(400));
         // Several Gesture entries can share one Output; only the first entry of each name gets a
         // row.
-        bool SameGesture = true;
+        bool NotDisplayed = true;
         List<string> DisplayedGestures = new List<string>();
         for (int i = 0; i < m_GS.m_Gestures.Length; i++)
         {
-            SameGesture = true;
+            NotDisplayed = true;
             for (int j = 0; j < DisplayedGestures.Count; j++)
             {
                 if (m_GS.m_Gestures[i].Output == DisplayedGestures[j])
                 {
-                    SameGesture = false;
+                    NotDisplayed = false;
                     break;
                 }
             }
 
-            if(SameGesture)
+            if(NotDisplayed)
             {
                 GUILayout.BeginHorizontal();
                 if (Application.isPlaying && GUILayout.Button("+", GUILayout.MaxWidth(40)) && m_GS.m_ByteArray.Count != 0 && !m_GS.m_Record)

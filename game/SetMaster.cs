@@ -70,13 +70,13 @@ public class SetMaster : MonoBehaviour{
 				floorRenderer.gameObject.transform.localScale = new Vector3(330, 160, 50);		
 				
 				var bound1 = 93;
-				Vector3 leftPos1 = leftCurtain.transform.position;
-				leftPos1.x = bound1;
-				leftCurtain.transform.position = leftPos1;
+				Vector3 leftPos = leftCurtain.transform.position;
+				leftPos.x = bound1;
+				leftCurtain.transform.position = leftPos;
 				var bound2 = -93;
-				Vector3 rightPos1 = rightCurtain.transform.position;
-				rightPos1.x = bound2;
-				rightCurtain.transform.position = rightPos1;
+				Vector3 rightPos = rightCurtain.transform.position;
+				rightPos.x = bound2;
+				rightCurtain.transform.position = rightPos;
 			}//end of 3:2
 			
 			if (deviceScreenSize == "4:3"){	//1024x768
@@ -86,13 +86,13 @@ public class SetMaster : MonoBehaviour{
 				floorRenderer.gameObject.transform.localScale = new Vector3(280, 160, 50);		
 				
 				var bound3 = 91;
-				Vector3 leftPos2 = leftCurtain.transform.position;
-				leftPos2.x = bound3;
-				leftCurtain.transform.position = leftPos2;
+				Vector3 leftPos = leftCurtain.transform.position;
+				leftPos.x = bound3;
+				leftCurtain.transform.position = leftPos;
 				var bound4 = -91;
-				Vector3 rightPos2 = rightCurtain.transform.position;
-				rightPos2.x = bound4;
-				rightCurtain.transform.position = rightPos2;
+				Vector3 rightPos = rightCurtain.transform.position;
+				rightPos.x = bound4;
+				rightCurtain.transform.position = rightPos;
 			}//end of 4:3
 					
 			if (deviceScreenSize == "16:9"){	
@@ -102,13 +102,13 @@ public class SetMaster : MonoBehaviour{
 				floorRenderer.gameObject.transform.localScale = new Vector3(340, 160, 50);		
 				
 				var bound5 = 106;
-				Vector3 leftPos3 = leftCurtain.transform.position;
-				leftPos3.x = bound5;
-				leftCurtain.transform.position = leftPos3;
+				Vector3 leftPos = leftCurtain.transform.position;
+				leftPos.x = bound5;
+				leftCurtain.transform.position = leftPos;
 				var bound6 = -106;
-				Vector3 rightPos3 = rightCurtain.transform.position;
-				rightPos3.x = bound6;
-				rightCurtain.transform.position = rightPos3;
+				Vector3 rightPos = rightCurtain.transform.position;
+				rightPos.x = bound6;
+				rightCurtain.transform.position = rightPos;
 			}//end of 16:9
 	
 	}//end of AdjustForScreens

@@ -3,7 +3,7 @@ using System.Collections;
 
 public class di : MonoBehaviour {
 	public Transform objectToSpin;
-	int newX;
+	int spinAngle;
 	bool isOn = true;
 	public bool spinX, spinZ, spinY;
 	public int spinSpeed;
@@ -23,14 +23,14 @@ public class di : MonoBehaviour {
 	public IEnumerator SpinObject (){
 	
 		while(isOn){
-			newX += spinSpeed;
+			spinAngle += spinSpeed;
 			
 			if (spinX)
-				objectToSpin.localEulerAngles = new Vector3(newX,90,270);
+				objectToSpin.localEulerAngles = new Vector3(spinAngle,90,270);
 			if (spinZ)
-				objectToSpin.localEulerAngles = new Vector3(0,0,newX);
+				objectToSpin.localEulerAngles = new Vector3(0,0,spinAngle);
 			if (spinY)
-				objectToSpin.localEulerAngles = new Vector3(0,newX,0);
+				objectToSpin.localEulerAngles = new Vector3(0,spinAngle,0);
 			yield return null;
 		}
 	}
