@@ -20,7 +20,7 @@ public class LightControl : MonoBehaviour {
 			// Uses time since the game started, not since this object started; Color.Lerp holds
 			// endColor once the product reaches 1.
 			var lerp = Time.time *lightSpeed;
-			Color lerpColor = Color.Lerp (startColor, endColor, (float)lerp);
+			Color lerpColor = Color.Lerp (startColor, endColor, lerp);
 			RenderSettings.ambientLight = lerpColor;
 			spotLight.color = lerpColor;
 

@@ -1712,8 +1712,7 @@ public class PuppetMaster : MonoBehaviour
                 if (heroHitFloat < .3f) HeroHealthAlert();
 
                 if (heroHitpoints <= 0 && heroIsAlive == true)  Death(defender);
-                int drop;
-                if (UnityEngine.Mathf.Abs(drop = UnityEngine.Random.Range(0, 10)) == 0) StartCoroutine(heroScript.DropWeapon());
+                if (UnityEngine.Mathf.Abs(UnityEngine.Random.Range(0, 10)) == 0) StartCoroutine(heroScript.DropWeapon());
 
                 //track power up build
                 if (isEnemyPoweredUp == false) TrackPowerUpEnemy(lastAttackString);
@@ -1739,8 +1738,7 @@ public class PuppetMaster : MonoBehaviour
                 if (enemyHitFloat < .3f) { EnemyHealthAlert(); Camera.main.SendMessage("musicPositionHi"); }
 
                 if (enemyHitpoints <= 0 && enemyIsAlive == true) Death(defender);
-                int drop;
-                if (UnityEngine.Mathf.Abs(drop = UnityEngine.Random.Range(0, 10)) == 0) StartCoroutine(enemyScript.DropWeapon());
+                if (UnityEngine.Mathf.Abs(UnityEngine.Random.Range(0, 10)) == 0) StartCoroutine(enemyScript.DropWeapon());
 
                 //track power up build
                 if (isHeroPoweredUp == false) TrackPowerUpHero(lastAttackString);
@@ -1955,7 +1953,6 @@ public class PuppetMaster : MonoBehaviour
 
         public virtual void Defeat()
         {
-            bool passBool = true;
 
             Camera.main.SendMessage("PlayLoserAudio");
             enemyWon = true;
@@ -1964,7 +1961,7 @@ public class PuppetMaster : MonoBehaviour
             guiController.SendMessage("DisplayAlert", "LOSER!");
             guiController.SendMessage("RemoveHeroLives", heroLives);
 
-            if (heroWon == passBool)
+            if (heroWon == true)
             {
                 //DoubleDeath
                 heroRoundCounter--;
@@ -1985,7 +1982,6 @@ public class PuppetMaster : MonoBehaviour
 
         public virtual void Victory()
         {
-            bool passBool = true;
             
             heroScript.isWinner = true;
             heroWon = true;
@@ -1995,7 +1991,7 @@ public class PuppetMaster : MonoBehaviour
             guiController.SendMessage("DisplayAlert", "WINNER!");
             guiController.SendMessage("RemoveEnemyLives", enemyLives);
             guiController.SendMessage("AutoHelpOff");
-            if (enemyWon == passBool)
+            if (enemyWon == true)
             {
                 //DoubleDeath
                 heroRoundCounter--;
@@ -2010,16 +2006,15 @@ public class PuppetMaster : MonoBehaviour
 
         public virtual IEnumerator TimeEndRound()
         {
-            bool passBool = true;
             Camera.main.SendMessage("PlayWinRound");
             roundEnded = true;
             yield return new WaitForSeconds(3);
             guiController.SendMessage("InGamePanelOut");
 
-            if (heroWon == passBool && heroRoundCounter == 3)
+            if (heroWon == true && heroRoundCounter == 3)
                 TrackHero();
 
-            if (heroWon == passBool) yield return new WaitForSeconds(5);
+            if (heroWon == true) yield return new WaitForSeconds(5);
             leftStageCollider.SetActive(false);
             rightStageCollider.SetActive(false);
             ResetRound();

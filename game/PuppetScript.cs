@@ -555,8 +555,7 @@ if(currentWeaponIndex > 0 && !isDragon && activeWeapon)
 		activeWeapon.transform.parent = puppetPieces.transform;
 		Vector3 pos;
 		pos = activeWeapon.transform.position;
-		int newY = 14;
-		pos.z= newY;
+		pos.z= 14;
 		activeWeapon.transform.position = pos;
 		
 		Debug.Log("dropping weapon to " + activeWeapon.transform.parent.name);

@@ -66,9 +66,8 @@ public class SetLayerEnemyEmitter : MonoBehaviour{
 		gameObject.SetActiveRecursively(false);
 		} else{
 		// The reset goes to world x 0, not to the layer's starting x.
-		var initPos = 0;
 		Vector3 resetPos = transform.position;
-		resetPos.x = initPos;
+		resetPos.x = 0;
 		transform.position = resetPos;
 		}//end of else
 	}

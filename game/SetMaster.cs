@@ -69,13 +69,11 @@ public class SetMaster : MonoBehaviour{
 				backdropRenderer.gameObject.transform.localScale = new Vector3(200, 154, 1);	//sets the back plane size
 				floorRenderer.gameObject.transform.localScale = new Vector3(330, 160, 50);		
 				
-				var bound1 = 93;
 				Vector3 leftPos = leftCurtain.transform.position;
-				leftPos.x = bound1;
+				leftPos.x = 93;
 				leftCurtain.transform.position = leftPos;
-				var bound2 = -93;
 				Vector3 rightPos = rightCurtain.transform.position;
-				rightPos.x = bound2;
+				rightPos.x = -93;
 				rightCurtain.transform.position = rightPos;
 			}//end of 3:2
 			
@@ -85,13 +83,11 @@ public class SetMaster : MonoBehaviour{
 				backdropRenderer.gameObject.transform.localScale = new Vector3(203, 155, 1);	//sets the back plane size
 				floorRenderer.gameObject.transform.localScale = new Vector3(280, 160, 50);		
 				
-				var bound3 = 91;
 				Vector3 leftPos = leftCurtain.transform.position;
-				leftPos.x = bound3;
+				leftPos.x = 91;
 				leftCurtain.transform.position = leftPos;
-				var bound4 = -91;
 				Vector3 rightPos = rightCurtain.transform.position;
-				rightPos.x = bound4;
+				rightPos.x = -91;
 				rightCurtain.transform.position = rightPos;
 			}//end of 4:3
 					
@@ -101,13 +97,11 @@ public class SetMaster : MonoBehaviour{
 				backdropRenderer.gameObject.transform.localScale = new Vector3(218, 153, 1);	
 				floorRenderer.gameObject.transform.localScale = new Vector3(340, 160, 50);		
 				
-				var bound5 = 106;
 				Vector3 leftPos = leftCurtain.transform.position;
-				leftPos.x = bound5;
+				leftPos.x = 106;
 				leftCurtain.transform.position = leftPos;
-				var bound6 = -106;
 				Vector3 rightPos = rightCurtain.transform.position;
-				rightPos.x = bound6;
+				rightPos.x = -106;
 				rightCurtain.transform.position = rightPos;
 			}//end of 16:9
 	
